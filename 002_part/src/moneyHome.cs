@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[System.Serializable]
+public class moneyHome : MonoBehaviour
+{
+	public virtual void OnTriggerEnter(Collider other)
+	{
+		// Entering home counts only after the minimum money has been collected.
+		if (!GameManager.Instance.minMoneyCollected) return;
+		if (other.transform.root.gameObject.tag == "Player")
+			GameManager.Instance.Home();
+	}
+}

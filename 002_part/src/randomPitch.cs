@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[System.Serializable]
+public class randomPitch : MonoBehaviour
+{
+	public float min;
+	public float max;
+	public AudioSource myAudio;
+	public randomPitch()
+	{
+		min = 0.6f;
+		max = 1.2f;
+	}
+
+	/// <summary>
+	/// The pitch is picked once per instance, from min inclusive up to max.
+	/// </summary>
+	public virtual void Awake()
+	{
+		if (!myAudio)
+			myAudio = ((AudioSource) (GetComponent(typeof(AudioSource))));
+		if (myAudio)
+			myAudio.pitch = UnityEngine.Random.Range(min, max);
+	}
+}

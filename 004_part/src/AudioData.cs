@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+class AudioData {
+	public float sfxVolume;
+	public float musicVolume;
+}
