@@ -1,5 +1,7 @@
 [global::System.Serializable]
 public partial class rotateCtrl : global::UnityEngine.MonoBehaviour {
+	public float speed;
+
 	public rotateCtrl() {
 		speed = 10;
 	}

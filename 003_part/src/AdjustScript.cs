@@ -5,13 +5,13 @@ public class AdjustScript : MonoBehaviour
 void OnGUI ()
 	{
 	if(GUI.Button(new Rect(10, 260, 150, 30), "SAVE"))
-			GameCtrl.control.Save();
+			GameManager.Instance.Save();
 	if(GUI.Button(new Rect(10, 300, 150, 30), "LOAD"))
-			GameCtrl.control.Load();
+			GameManager.Instance.Load();
 		// Health buttons change the value directly, with no clamp on either side.
 		if (GUI.Button(new Rect (440, 10, 150, 30), "Health up"))
-			GameCtrl.control.health++;
+			GameManager.Instance.currentHitpoints++;
 		if (GUI.Button(new Rect (440, 50, 150, 30), "Health down"))
-			GameCtrl.control.health--;
+			GameManager.Instance.currentHitpoints--;
 	} 
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Civilian : MonoBehaviour {
+public class Civilian : NPC {
 
     public Transform target;
     public float speed = 5f;
@@ -11,6 +11,15 @@ public class Civilian : MonoBehaviour {
 	void Start () {
         rb = GetComponent<Rigidbody>();
 	}
+
+    public override void ChangeTarget(Transform next) {
+        target = next;
+    }
+
+    public override void TeleportTarget(Transform next) {
+        transform.position = next.position;
+        target = next;
+    }
 
 
     /// <summary>

@@ -16,12 +16,12 @@ public class WinResultTitle : MonoBehaviour { //placed on busted/escaped text me
 	
 	// Update is called once per frame
 	void Update () {
-		// Only game over sets the title: COMP phase shows "BUSTED!", HUT phase shows "ESCAPED!",
+		// Only game over sets the title: Lose phase shows "BUSTED!", Win phase shows "ESCAPED!",
 		// any other phase leaves it empty.
 		if (myText && GameManager.Instance != null && GameManager.Instance.gameOver) {
-						if (GameManager.Instance.currentPhase == GameManager.GamePhase.COMP) {
+						if (GameManager.Instance.currentPhase == GameManager.GamePhase.Lose) {
 								myText.text = "BUSTED!";
-						} else if (GameManager.Instance.currentPhase == GameManager.GamePhase.HUT) {
+						} else if (GameManager.Instance.currentPhase == GameManager.GamePhase.Win) {
 								myText.text = "ESCAPED!";
 						}
 

@@ -16,7 +16,7 @@ using UnityEditor;
 public class GameManager : MonoBehaviour {
     SteamStatsAndAchievements m_StatsAndAchievements = null;
     public static GameManager Instance = null;
-    public enum ControlType { Gamepad, Keyboard, Touch };
+    public enum ControlType { Gamepad, Keyboard, Touch, AIM };
     public enum GamePhase { Null, Freeride, Chase, GameOver, Paused, Win, WinResult, Lose, LoseResult };
     bool tutorial;
     bool testLevel;

@@ -1,0 +1,5 @@
+// The game's states as SteamStatsAndAchievements follows them.
+public enum EClientGameState {
+	k_EClientGameActive,
+	k_EClientGameOver
+}

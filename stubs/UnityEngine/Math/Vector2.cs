@@ -1,0 +1,85 @@
+// Stand-in for UnityEngine.Vector2: Unity's 2D vector, computed for real.
+using System;
+
+namespace UnityEngine
+{
+	public struct Vector2 : IEquatable<Vector2>
+	{
+		public float x;
+		public float y;
+
+		public Vector2(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+		}
+
+		public static Vector2 zero => new Vector2(0f, 0f);
+		public static Vector2 one => new Vector2(1f, 1f);
+		public static Vector2 up => new Vector2(0f, 1f);
+		public static Vector2 down => new Vector2(0f, -1f);
+		public static Vector2 left => new Vector2(-1f, 0f);
+		public static Vector2 right => new Vector2(1f, 0f);
+
+		public float sqrMagnitude => x * x + y * y;
+
+		public float magnitude => (float)Math.Sqrt((double)x * x + (double)y * y);
+
+		public Vector2 normalized
+		{
+			get
+			{
+				float mag = magnitude;
+				if (mag > 1e-5f)
+					return this / mag;
+				return zero;
+			}
+		}
+
+		public void Normalize()
+		{
+			this = normalized;
+		}
+
+		public static float Dot(Vector2 lhs, Vector2 rhs) => lhs.x * rhs.x + lhs.y * rhs.y;
+
+		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
+
+		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
+		}
+
+		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
+
+		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
+		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
+		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+
+		// Approximate, as in Unity: equal when the difference is shorter than 1e-5.
+		public static bool operator ==(Vector2 lhs, Vector2 rhs)
+		{
+			float dx = lhs.x - rhs.x;
+			float dy = lhs.y - rhs.y;
+			return dx * dx + dy * dy < 1e-10f;
+		}
+
+		public static bool operator !=(Vector2 lhs, Vector2 rhs) => !(lhs == rhs);
+
+		public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
+
+		public override bool Equals(object other) => other is Vector2 v && Equals(v);
+
+		public override int GetHashCode() => HashCode.Combine(x, y);
+
+		public override string ToString()
+		{
+			return "(" + NumberFormat.Fixed(x, "F1") + ", " + NumberFormat.Fixed(y, "F1") + ")";
+		}
+	}
+}
