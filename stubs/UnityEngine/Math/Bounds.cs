@@ -46,26 +46,26 @@ namespace UnityEngine
 			set => SetMinMax(min, value);
 		}
 
-		public void SetMinMax(Vector3 min, Vector3 max)
+		internal void SetMinMax(Vector3 min, Vector3 max)
 		{
 			m_Extents = (max - min) * 0.5f;
 			m_Center = min + m_Extents;
 		}
 
 		// Grows the box to take in point.
-		public void Encapsulate(Vector3 point)
+		internal void Encapsulate(Vector3 point)
 		{
 			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
 		}
 
 		// Grows the box to take in the whole of bounds.
-		public void Encapsulate(Bounds bounds)
+		internal void Encapsulate(Bounds bounds)
 		{
 			SetMinMax(Vector3.Min(min, bounds.min), Vector3.Max(max, bounds.max));
 		}
 
 		// True when point is inside the box or on its surface.
-		public bool Contains(Vector3 point)
+		internal bool Contains(Vector3 point)
 		{
 			Vector3 lo = min, hi = max;
 			return point.x >= lo.x && point.x <= hi.x
@@ -74,7 +74,7 @@ namespace UnityEngine
 		}
 
 		// True when the two boxes overlap or touch.
-		public bool Intersects(Bounds bounds)
+		internal bool Intersects(Bounds bounds)
 		{
 			Vector3 lo = min, hi = max, olo = bounds.min, ohi = bounds.max;
 			return lo.x <= ohi.x && hi.x >= olo.x
@@ -83,7 +83,7 @@ namespace UnityEngine
 		}
 
 		// The point of the box nearest to point (point itself when inside).
-		public Vector3 ClosestPoint(Vector3 point)
+		internal Vector3 ClosestPoint(Vector3 point)
 		{
 			Vector3 lo = min, hi = max;
 			return new Vector3(
@@ -92,13 +92,13 @@ namespace UnityEngine
 				Math.Clamp(point.z, lo.z, hi.z));
 		}
 
-		public bool IntersectRay(Ray ray)
+		internal bool IntersectRay(Ray ray)
 		{
 			return IntersectRay(ray, out _);
 		}
 
 		// Slab test: the distance along the ray to where it enters the box (0 when it starts inside).
-		public bool IntersectRay(Ray ray, out float distance)
+		internal bool IntersectRay(Ray ray, out float distance)
 		{
 			distance = 0f;
 			Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;

@@ -5,26 +5,26 @@ namespace UnityEngine
 {
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-		public const float Deg2Rad = (float)(Math.PI / 180.0);
-		public const float Rad2Deg = (float)(180.0 / Math.PI);
+		internal const float PI = (float)Math.PI;
+		internal const float Deg2Rad = (float)(Math.PI / 180.0);
+		internal const float Rad2Deg = (float)(180.0 / Math.PI);
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
-		public static readonly float Epsilon = float.Epsilon;
+		internal const float NegativeInfinity = float.NegativeInfinity;
+		internal static readonly float Epsilon = float.Epsilon;
 
-		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Cos(float f) => (float)Math.Cos(f);
-		public static float Tan(float f) => (float)Math.Tan(f);
-		public static float Asin(float f) => (float)Math.Asin(f);
-		public static float Acos(float f) => (float)Math.Acos(f);
-		public static float Atan(float f) => (float)Math.Atan(f);
-		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-		public static float Sqrt(float f) => (float)Math.Sqrt(f);
+		internal static float Sin(float f) => (float)Math.Sin(f);
+		internal static float Cos(float f) => (float)Math.Cos(f);
+		internal static float Tan(float f) => (float)Math.Tan(f);
+		internal static float Asin(float f) => (float)Math.Asin(f);
+		internal static float Acos(float f) => (float)Math.Acos(f);
+		internal static float Atan(float f) => (float)Math.Atan(f);
+		internal static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+		internal static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-		public static float Exp(float power) => (float)Math.Exp(power);
-		public static float Log(float f) => (float)Math.Log(f);
-		public static float Log(float f, float p) => (float)Math.Log(f, p);
-		public static float Log10(float f) => (float)Math.Log10(f);
+		internal static float Exp(float power) => (float)Math.Exp(power);
+		internal static float Log(float f) => (float)Math.Log(f);
+		internal static float Log(float f, float p) => (float)Math.Log(f, p);
+		internal static float Log10(float f) => (float)Math.Log10(f);
 
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int value) => Math.Abs(value);
@@ -34,18 +34,18 @@ namespace UnityEngine
 		// Halves go to the even neighbour, as in Unity.
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-		public static int RoundToInt(float f) => (int)Math.Round(f);
+		internal static int CeilToInt(float f) => (int)Math.Ceiling(f);
+		internal static int RoundToInt(float f) => (int)Math.Round(f);
 
 		// 1 for zero and positive values, -1 for negative ones.
-		public static float Sign(float f) => f >= 0f ? 1f : -1f;
+		internal static float Sign(float f) => f >= 0f ? 1f : -1f;
 
-		public static float Min(float a, float b) => a < b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
-		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
+		internal static float Min(float a, float b) => a < b ? a : b;
+		internal static int Min(int a, int b) => a < b ? a : b;
+		internal static float Max(float a, float b) => a > b ? a : b;
+		internal static int Max(int a, int b) => a > b ? a : b;
 
-		public static float Min(params float[] values)
+		internal static float Min(params float[] values)
 		{
 			if (values == null || values.Length == 0)
 				return 0f;
@@ -56,7 +56,7 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static int Min(params int[] values)
+		internal static int Min(params int[] values)
 		{
 			if (values == null || values.Length == 0)
 				return 0;
@@ -67,7 +67,7 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static float Max(params float[] values)
+		internal static float Max(params float[] values)
 		{
 			if (values == null || values.Length == 0)
 				return 0f;
@@ -78,7 +78,7 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static int Max(params int[] values)
+		internal static int Max(params int[] values)
 		{
 			if (values == null || values.Length == 0)
 				return 0;
@@ -110,24 +110,24 @@ namespace UnityEngine
 		public static float Clamp01(float value) => Clamp(value, 0f, 1f);
 
 		// True when the two differ by less than a millionth of the larger, or by a few of the smallest floats.
-		public static bool Approximately(float a, float b)
+		internal static bool Approximately(float a, float b)
 		{
 			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
 		}
 
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
-		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
+		internal static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 
 		// Where value lies between a and b, as a fraction clamped to [0, 1].
-		public static float InverseLerp(float a, float b, float value)
+		internal static float InverseLerp(float a, float b, float value)
 		{
 			if (a == b)
 				return 0f;
 			return Clamp01((value - a) / (b - a));
 		}
 
-		public static float SmoothStep(float from, float to, float t)
+		internal static float SmoothStep(float from, float to, float t)
 		{
 			t = Clamp01(t);
 			t = t * t * (3f - 2f * t);
@@ -142,7 +142,7 @@ namespace UnityEngine
 		}
 
 		// t wrapped into [0, length).
-		public static float Repeat(float t, float length)
+		internal static float Repeat(float t, float length)
 		{
 			return Clamp(t - Floor(t / length) * length, 0f, length);
 		}
@@ -155,7 +155,7 @@ namespace UnityEngine
 		}
 
 		// Shortest signed difference from current to target, in degrees in (-180, 180].
-		public static float DeltaAngle(float current, float target)
+		internal static float DeltaAngle(float current, float target)
 		{
 			float delta = Repeat(target - current, 360f);
 			if (delta > 180f)
@@ -163,7 +163,7 @@ namespace UnityEngine
 			return delta;
 		}
 
-		public static float LerpAngle(float a, float b, float t)
+		internal static float LerpAngle(float a, float b, float t)
 		{
 			return a + DeltaAngle(a, b) * Clamp01(t);
 		}

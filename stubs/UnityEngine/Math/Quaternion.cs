@@ -25,16 +25,16 @@ namespace UnityEngine
 
 		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
-		public Quaternion normalized => Normalize(this);
+		internal Quaternion normalized => Normalize(this);
 
 		// Euler angles in degrees, each in [0, 360): applying z, then x, then y gives this rotation.
-		public Vector3 eulerAngles
+		internal Vector3 eulerAngles
 		{
 			get => ToEuler(this);
 			set => this = Euler(value);
 		}
 
-		public static Quaternion Normalize(Quaternion q)
+		internal static Quaternion Normalize(Quaternion q)
 		{
 			double mag = Math.Sqrt((double)q.x * q.x + (double)q.y * q.y + (double)q.z * q.z + (double)q.w * q.w);
 			if (mag < Mathf.Epsilon)
@@ -42,12 +42,12 @@ namespace UnityEngine
 			return new Quaternion((float)(q.x / mag), (float)(q.y / mag), (float)(q.z / mag), (float)(q.w / mag));
 		}
 
-		public static float Dot(Quaternion a, Quaternion b)
+		internal static float Dot(Quaternion a, Quaternion b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		}
 
-		public static Quaternion Inverse(Quaternion rotation)
+		internal static Quaternion Inverse(Quaternion rotation)
 		{
 			float n = Dot(rotation, rotation);
 			if (n < Mathf.Epsilon)
@@ -219,7 +219,7 @@ namespace UnityEngine
 
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
-		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
+		internal static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			float sign = Dot(a, b) < 0f ? -1f : 1f;
 			float u = 1f - t;
@@ -229,7 +229,7 @@ namespace UnityEngine
 
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 
-		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+		internal static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			Quaternion na = Normalize(a);
 			Quaternion nb = Normalize(b);

@@ -8,7 +8,7 @@ namespace UnityEngine
 		static System.Random s_Generator = new System.Random();
 
 		// Restarts the sequence from seed, so runs repeat.
-		public static void InitState(int seed)
+		internal static void InitState(int seed)
 		{
 			s_Generator = new System.Random(seed);
 		}
@@ -45,7 +45,7 @@ namespace UnityEngine
 		}
 
 		// A point inside (or on) the circle of radius 1.
-		public static Vector2 insideUnitCircle
+		internal static Vector2 insideUnitCircle
 		{
 			get
 			{
@@ -59,7 +59,7 @@ namespace UnityEngine
 		}
 
 		// A point on the surface of the sphere of radius 1.
-		public static Vector3 onUnitSphere
+		internal static Vector3 onUnitSphere
 		{
 			get
 			{
@@ -74,7 +74,7 @@ namespace UnityEngine
 		}
 
 		// A rotation drawn uniformly from all rotations.
-		public static Quaternion rotation
+		internal static Quaternion rotation
 		{
 			get
 			{

@@ -14,19 +14,19 @@ namespace UnityEngine
 			m_Direction = direction.normalized;
 		}
 
-		public Vector3 origin
+		internal Vector3 origin
 		{
 			get => m_Origin;
 			set => m_Origin = value;
 		}
 
-		public Vector3 direction
+		internal Vector3 direction
 		{
 			get => m_Direction;
 			set => m_Direction = value.normalized;
 		}
 
-		public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
+		internal Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
 
 		public override string ToString()
 		{

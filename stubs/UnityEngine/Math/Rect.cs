@@ -17,22 +17,22 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public float xMin => x;
-		public float yMin => y;
-		public float xMax => x + width;
-		public float yMax => y + height;
+		internal float xMin => x;
+		internal float yMin => y;
+		internal float xMax => x + width;
+		internal float yMax => y + height;
 
-		public Vector2 position => new Vector2(x, y);
-		public Vector2 size => new Vector2(width, height);
-		public Vector2 center => new Vector2(x + width * 0.5f, y + height * 0.5f);
+		internal Vector2 position => new Vector2(x, y);
+		internal Vector2 size => new Vector2(width, height);
+		internal Vector2 center => new Vector2(x + width * 0.5f, y + height * 0.5f);
 
 		// Inside when xMin <= p.x < xMax and yMin <= p.y < yMax.
-		public bool Contains(Vector2 point)
+		internal bool Contains(Vector2 point)
 		{
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 		}
 
-		public bool Contains(Vector3 point) => Contains(new Vector2(point.x, point.y));
+		internal bool Contains(Vector3 point) => Contains(new Vector2(point.x, point.y));
 
 		public override string ToString()
 		{

@@ -17,15 +17,15 @@ namespace UnityEngine
 		public static Vector2 zero => new Vector2(0f, 0f);
 		public static Vector2 one => new Vector2(1f, 1f);
 		public static Vector2 up => new Vector2(0f, 1f);
-		public static Vector2 down => new Vector2(0f, -1f);
-		public static Vector2 left => new Vector2(-1f, 0f);
+		internal static Vector2 down => new Vector2(0f, -1f);
+		internal static Vector2 left => new Vector2(-1f, 0f);
 		public static Vector2 right => new Vector2(1f, 0f);
 
-		public float sqrMagnitude => x * x + y * y;
+		internal float sqrMagnitude => x * x + y * y;
 
-		public float magnitude => (float)Math.Sqrt((double)x * x + (double)y * y);
+		internal float magnitude => (float)Math.Sqrt((double)x * x + (double)y * y);
 
-		public Vector2 normalized
+		internal Vector2 normalized
 		{
 			get
 			{
@@ -36,16 +36,16 @@ namespace UnityEngine
 			}
 		}
 
-		public void Normalize()
+		internal void Normalize()
 		{
 			this = normalized;
 		}
 
-		public static float Dot(Vector2 lhs, Vector2 rhs) => lhs.x * rhs.x + lhs.y * rhs.y;
+		internal static float Dot(Vector2 lhs, Vector2 rhs) => lhs.x * rhs.x + lhs.y * rhs.y;
 
-		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
+		internal static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
+		internal static Vector2 Lerp(Vector2 a, Vector2 b, float t)
 		{
 			t = Mathf.Clamp01(t);
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);

@@ -27,10 +27,10 @@ namespace UnityEngine
 		public static Vector3 one => new Vector3(1f, 1f, 1f);
 		public static Vector3 up => new Vector3(0f, 1f, 0f);
 		public static Vector3 down => new Vector3(0f, -1f, 0f);
-		public static Vector3 left => new Vector3(-1f, 0f, 0f);
+		internal static Vector3 left => new Vector3(-1f, 0f, 0f);
 		public static Vector3 right => new Vector3(1f, 0f, 0f);
 		public static Vector3 forward => new Vector3(0f, 0f, 1f);
-		public static Vector3 back => new Vector3(0f, 0f, -1f);
+		internal static Vector3 back => new Vector3(0f, 0f, -1f);
 
 		public float sqrMagnitude => x * x + y * y + z * z;
 
@@ -56,7 +56,7 @@ namespace UnityEngine
 			return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
 		}
 
-		public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
+		internal static Vector3 Cross(Vector3 lhs, Vector3 rhs)
 		{
 			return new Vector3(
 				lhs.y * rhs.z - lhs.z * rhs.y,
@@ -64,7 +64,7 @@ namespace UnityEngine
 				lhs.x * rhs.y - lhs.y * rhs.x);
 		}
 
-		public static Vector3 Scale(Vector3 a, Vector3 b)
+		internal static Vector3 Scale(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
@@ -86,12 +86,12 @@ namespace UnityEngine
 			return (float)(Math.Acos(cos) * (180.0 / Math.PI));
 		}
 
-		public static Vector3 Min(Vector3 lhs, Vector3 rhs)
+		internal static Vector3 Min(Vector3 lhs, Vector3 rhs)
 		{
 			return new Vector3(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y), Math.Min(lhs.z, rhs.z));
 		}
 
-		public static Vector3 Max(Vector3 lhs, Vector3 rhs)
+		internal static Vector3 Max(Vector3 lhs, Vector3 rhs)
 		{
 			return new Vector3(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y), Math.Max(lhs.z, rhs.z));
 		}
@@ -101,7 +101,7 @@ namespace UnityEngine
 			return LerpUnclamped(a, b, Mathf.Clamp01(t));
 		}
 
-		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
+		internal static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
 		{
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
@@ -116,7 +116,7 @@ namespace UnityEngine
 			return current + delta / dist * maxDistanceDelta;
 		}
 
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
+		internal static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
 		{
 			float sqr = vector.sqrMagnitude;
 			if (sqr > maxLength * maxLength)
@@ -124,7 +124,7 @@ namespace UnityEngine
 			return vector;
 		}
 
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
+		internal static Vector3 Project(Vector3 vector, Vector3 onNormal)
 		{
 			float sqr = Dot(onNormal, onNormal);
 			if (sqr < Mathf.Epsilon)
@@ -132,7 +132,7 @@ namespace UnityEngine
 			return onNormal * (Dot(vector, onNormal) / sqr);
 		}
 
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
+		internal static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
 		{
 			return vector - Project(vector, planeNormal);
 		}
