@@ -108,6 +108,93 @@ public class PropsTests {
 		Assert.Empty(Host.Errors);
 	}
 
+	[Fact]
+	public void BridgeBreaksOnlyAfterTwoUnbrokenSecondsOfThePlayerOrOfLayer19() {
+		Start();
+		BreakableBridge bridge = null;
+		Collider player = null, traffic = null, rock = null, truck = null;
+		Level(() => {
+			bridge = Body("Bridge", "Untagged", Vector3.zero).AddComponent<BreakableBridge>();
+			bridge.rb = bridge.GetComponent<Rigidbody>();
+			player = Body("PlayerCar", "Player", Vector3.up).GetComponent<Collider>();
+			traffic = Traffic(Vector3.up).GetComponent<Collider>();
+			rock = Body("Rock", "Untagged", Vector3.up).GetComponent<Collider>();
+			truck = Body("Truck", "Untagged", Vector3.up, 19).GetComponent<Collider>();
+		});
+		Collider deck = bridge.GetComponent<Collider>();
+
+		Stay(deck, player, "OnTriggerStay", 1.5f);
+		Host.Trigger(deck, player, "OnTriggerExit");
+		Stay(deck, player, "OnTriggerStay", 1.5f);
+		Host.Trigger(deck, player, "OnTriggerExit");
+		Stay(deck, traffic, "OnTriggerStay", 3f);
+		Stay(deck, rock, "OnCollisionStay", 3f);
+		Assert.False(bridge.broken);
+		Assert.False(bridge.rb.useGravity);
+
+		Stay(deck, truck, "OnCollisionStay", 2.1f);
+		Assert.True(bridge.broken);
+		Assert.True(bridge.rb.useGravity);
+	}
+
+	[Fact]
+	public void PropsIgnoreWhatTheyDoNotListenTo() {
+		Start();
+		GameObject splash = Host.Prefab("Splash");
+		BreakableBuilding building = null;
+		Pushable crate = null;
+		LinkedCollision pole = null;
+		Collider water = null, killZone = null, traffic = null, player = null, scenery = null, money = null, wheel = null, ground = null;
+		Level(() => {
+			building = Body("Building", "Untagged", Vector3.zero).AddComponent<BreakableBuilding>();
+			building.colli = building.GetComponent<Collider>();
+			building.myParts = new[] { Child(building, "Wall") };
+			crate = Body("Crate", "Untagged", Vector3.zero).AddComponent<Pushable>();
+			pole = Body("Pole", "Untagged", Vector3.zero).AddComponent<LinkedCollision>();
+			pole.linkedRB = Child(pole, "Sign");
+			water = Zone("Lake", Vector3.zero);
+			water.gameObject.AddComponent<WaterSplash>().splashParticle = splash;
+			killZone = Zone("KillZone", Vector3.zero);
+			killZone.gameObject.AddComponent<triggerDestroy>();
+			traffic = Traffic(Vector3.up).GetComponent<Collider>();
+			player = Body("PlayerCar", "Player", Vector3.up).GetComponent<Collider>();
+			player.gameObject.AddComponent<Hitpoints>().parts = new Transform[0];
+			scenery = Body("Rock", "Untagged", Vector3.up).GetComponent<Collider>();
+			money = Body("Money", "Score", Vector3.up).GetComponent<Collider>();
+			wheel = Zone("Wheel", Vector3.up);
+			wheel.transform.parent = Body("Bike", "Untagged", Vector3.up, 12).transform;
+			ground = Body("Ground", "Ground", Vector3.down, 15).GetComponent<Collider>();
+		});
+
+		// Only the player breaks the building; the crate waits for a car; the pole ignores the ground and its own sign.
+		Host.Collide(building.colli, traffic, Vector3.forward * 20);
+		Host.Collide(crate.GetComponent<Collider>(), scenery, Vector3.forward * 20);
+		Host.Collide(pole.GetComponent<Collider>(), ground, Vector3.forward * 20);
+		Host.Collide(pole.GetComponent<Collider>(), pole.linkedRB.gameObject.AddComponent<BoxCollider>(), Vector3.forward * 20);
+		Assert.False(building.broken);
+		Assert.True(crate.GetComponent<Rigidbody>().isKinematic);
+		Assert.True(pole.linkedRB.isKinematic);
+		Host.Collide(crate.GetComponent<Collider>(), traffic, Vector3.forward * 20);
+		Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
+
+		// Water splashes for tagged objects and wheels, never for money or scenery; the kill zone spares the player.
+		Host.Trigger(water, scenery);
+		Host.Trigger(water, money);
+		Host.Trigger(water, wheel);
+		Host.Trigger(killZone, player);
+		Host.Step();
+		Assert.Single(Play.All<Transform>(), t => t.name == "Splash(Clone)");
+		Assert.True(player.gameObject.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
+	static void Stay(Collider prop, Collider other, string message, float seconds) {
+		for (float t = 0; t < seconds; t += 0.02f) {
+			if (message == "OnTriggerStay") Host.Trigger(prop, other, message); else Host.Collide(prop, other, Vector3.zero, message);
+			Host.Step();
+		}
+	}
+
 	// The game started with its explosions, ready for a level.
 	static void Start() {
 		Play.Fresh();
