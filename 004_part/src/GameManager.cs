@@ -361,6 +361,7 @@ public class GameManager : MonoBehaviour {
         destruction = 0;
         SetMoneyGoal(1);
         moneyBagsCollected = 0;
+        MoneyBagCount(FindObjectsOfType<MoneyBag>().Length);
         minMoneyCollected = false;
         currentObstacles = 0;
         maxObstacles = 0;
@@ -526,7 +527,7 @@ public class GameManager : MonoBehaviour {
             float tT = (float)(currentMoney*moneyMultiplier);
             float tL = getTotalLoss();
             float tC = chaseTime;
-            CPM = (int)System.Math.Round( (((tT-tL)/tC)), 2);
+            CPM = (int)System.Math.Round( (((tT+tL)/tC)), 2);
         } else {
             CPM = 0;
         }

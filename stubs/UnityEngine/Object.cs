@@ -59,5 +59,9 @@ namespace UnityEngine {
 			foreach (T t in Engine.FindAll<T>()) return t;
 			return null;
 		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object {
+			return new System.Collections.Generic.List<T>(Engine.FindAll<T>()).ToArray();
+		}
 	}
 }
