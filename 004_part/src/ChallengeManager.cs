@@ -63,6 +63,13 @@ public class ChallengeManager : MonoBehaviour {
 	}
 	
 	public void Achieve(string achievementName) { //achievement is a combi of levelname+ulkonimi
+		string achievement = MySceneLoader.loadedLevelName() + ";" + achievementName;
+		if(achievements.Contains(achievement)) {
+			return;
+		}
+		achievements.Add(achievement);
+		StartCoroutine ("Ilmoita", achievementName);
+		Save();
 	}
 	
 	public void Shout(string achievementName) { // no need for levelname since these can be re and re used
