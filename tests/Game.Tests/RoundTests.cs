@@ -1,0 +1,253 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// J2, J6, J8, J9, J10: a round of "peaks" from the loading screen to the results, as a player plays it.
+public class RoundTests {
+	[Fact]
+	public void LoadingSceneSpawnsTheChosenCarWithItsUpgrades() {
+		Play.Fresh();
+		Play.Start("testdrive", Managers);
+		GameManager.Instance.GainMoney(2000);
+		UpgradeManager.Instance.PrepareCarPurchase(1);
+		UpgradeManager.Instance.ConfirmPurchase();
+		UpgradeManager.Instance.Prepare((int)UpgradeButton.CarSkill.armor);
+		UpgradeManager.Instance.ConfirmPurchase();
+
+		PC car = EnterPeaks();
+
+		Assert.Equal("peaks", SceneManager.GetActiveScene().name);
+		Assert.Same(GameManager.Instance.player, car.gameObject);
+		Assert.Equal(new Vector3(5f, 0.03f, 5f), car.transform.position);
+		Assert.Equal(180f / 3.6f, car.carCtrl.topSpeedKMH, 3);
+		Assert.Equal(4, car.hp.hp);
+		Assert.Equal(4f, GameManager.Instance.maxHitpoints);
+		Assert.Equal(GameManager.GamePhase.Freeride, GameManager.Instance.currentPhase);
+		Assert.Equal("0/2", GameManager.Instance.strRobberies());
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void CrewDeliveredToTheHeistGoalPaysAndCountsTheRobbery() {
+		PC car = StartRound();
+
+		Host.Trigger(Place("Bank"), car.GetComponent<BoxCollider>());
+		Host.Seconds(3);
+		GameObject goal = GameObject.Find("HeistGoal");
+		Assert.Equal(new Vector3(0f, 0f, 150f), goal.transform.position);
+		int crew = GameManager.Instance.getCrewCount();
+		Assert.InRange(crew, 2, 5);
+		Reach(car, goal.GetComponent<Collider>());
+
+		Assert.Equal(40 * crew, GameManager.Instance.currentMoney);
+		Assert.Equal(1f, GameManager.Instance.moneyMultiplier);
+		Assert.Equal("1/2", GameManager.Instance.strRobberies());
+		Assert.False(GameManager.Instance.playerCarPopulated);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void CopsAroundASlowPlayerBustHimAndHalfTheCashIsKept() {
+		PC car = StartRound();
+		int cash = PickUpCash(car);
+		foreach (Vector3 side in new[] { Vector3.left, Vector3.right, Vector3.forward })
+			Thing("Cop", car.transform.position + side * 2.5f, Vector3.one, "Enemy");
+
+		Host.Seconds(10);
+
+		Assert.True(GameManager.Instance.gameOver);
+		int stash = GameManager.Instance.getStashMoney();
+		Assert.InRange(stash, cash / 2, (cash + 1) / 2);
+		Assert.Equal((int)(stash / GameManager.Instance.getChaseTime()), GameManager.Instance.maps["peaks"].thisRoundRatio);
+		Assert.Equal("BUSTED!", Object.FindObjectOfType<WinResultTitle>().myText.text);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void EscapingHomeBanksTheCashAndSavesIt() {
+		string dir = Play.Fresh();
+		PC car = StartRound(false);
+		int cash = PickUpCash(car);
+
+		Reach(car, Place("Safezone"));
+		Assert.True(GameManager.Instance.playerOnSafezone);
+		Reach(car, Place("Home"));
+		Host.Seconds(3);
+
+		Assert.True(GameManager.Instance.win);
+		Assert.Equal(cash, GameManager.Instance.getStashMoney());
+		Assert.Equal("ESCAPED!", Object.FindObjectOfType<WinResultTitle>().myText.text);
+		Assert.Empty(Host.Errors);
+		Host.Reset();
+		Host.dataPath = dir;
+		Play.Start("testdrive", Managers);
+		Assert.Equal(cash, GameManager.Instance.getStashMoney());
+	}
+
+	[Fact]
+	public void ResultsButtonRecordsListsAndSavesTheChallengesWon() {
+		string dir = Play.Fresh();
+		PC car = StartRound(false);
+		PickUpCash(car);
+		Reach(car, Place("Safezone"));
+		Reach(car, Place("Home"));
+		Host.Seconds(3);
+
+		Host.SetKey(KeyCode.Return, true);
+		Host.Step();
+		Host.SetKey(KeyCode.Return, false);
+
+		Assert.Equal(GameManager.GamePhase.WinResult, GameManager.Instance.currentPhase);
+		string[] won = { "peaks;QuickRun", "peaks;No Bullets Shot", "peaks;Untouchable", "peaks;Pathfinder", "peaks;Small Time Crook" };
+		Assert.Equal(won, ChallengeManager.Instance.achievements);
+		ChallengeManager.Instance.QuickRun();
+		Assert.Equal(won, ChallengeManager.Instance.achievements);
+		string list = ChallengeManager.Instance.ListAll();
+		Assert.StartsWith("COMPLETED: 5/10 - 50%", list);
+		Assert.Contains("Untouchable: \tTrue", list);
+		Assert.Contains("Homerun: \tFalse", list);
+		Assert.Empty(Host.Errors);
+		Host.Reset();
+		Host.dataPath = dir;
+		Play.Start("testdrive", Managers);
+		Assert.Equal(won, ChallengeManager.Instance.achievements);
+	}
+
+	// --- the round: the game started, the level chosen, the loading screen passed with Space ---
+
+	static PC StartRound(bool fresh = true) {
+		if (fresh) Play.Fresh();
+		Play.Start("testdrive", Managers);
+		return EnterPeaks();
+	}
+
+	static PC EnterPeaks() {
+		// The sound manager's clips, as its prefab holds them (the start's prefab leaves them out).
+		SoundManager sound = SoundManager.Instance;
+		sound.musicTrack = sound.startGetaway = sound.duringGetaway = sound.endGetaway = new[] { new AudioClip() };
+		Host.RegisterScene("loading", Loading);
+		Host.RegisterScene("peaks", Peaks);
+		PlayerPrefs.SetString("CurrentLevel", "peaks");
+		MySceneLoader.LoadLevel("loading");
+		Host.Step(8);
+		Host.SetKey(KeyCode.Space, true);
+		Host.Step();
+		Host.SetKey(KeyCode.Space, false);
+		Host.Step(3);
+		return GameManager.Instance.player.GetComponent<PC>();
+	}
+
+	// The cash lying on the road, picked up once it has warmed up; the pickup alerts the cops.
+	static int PickUpCash(PC car) {
+		Host.Seconds(1.5f);
+		Host.Collide(Place("Cash"), car.GetComponent<BoxCollider>(), Vector3.forward * 5f);
+		Host.Step();
+		Assert.True(GameManager.Instance.getChaseStatus());
+		return GameManager.Instance.currentMoney;
+	}
+
+	// The player drives into a place; physics reports the contact.
+	static void Reach(PC car, Collider place) {
+		car.transform.position = place.transform.position;
+		Host.Trigger(place, car.GetComponent<BoxCollider>());
+		Host.Step();
+	}
+
+	static Collider Place(string name) { return GameObject.Find(name).GetComponent<Collider>(); }
+
+	// --- the Inspector values of the managers and the scenes ---
+
+	static void Managers(GameObject prefab) {
+		GameManager manager = prefab.GetComponent<GameManager>();
+		manager.vehicles = new[] { Car("sedan", 150f), Car("pickup", 180f) };
+		manager.heistGoalPrefab = Host.Prefab("HeistGoalPrefab", goal => {
+			goal.AddComponent<BoxCollider>().isTrigger = true;
+			goal.AddComponent<HeistGoal>();
+		});
+	}
+
+	// A player car: body, two axles of wheels, gun, hitpoints, cash receiver and the cops' catch meter.
+	static GameObject Car(string name, float topSpeedKMH) {
+		return Host.Prefab(name, car => {
+			car.tag = "Player";
+			car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+			car.AddComponent<AudioSource>();
+			CarControl drive = car.AddComponent<CarControl>();
+			drive.isPlayer = true;
+			drive.topSpeedKMH = topSpeedKMH;
+			drive.rb = car.AddComponent<Rigidbody>();
+			drive.skidit = new List<SkidmarkerCS>();
+			drive.brakeLights = drive.reverseLights = new Renderer[0];
+			drive.axleInfos = new List<AxleInfo>();
+			foreach (float z in new[] { 1.3f, -1.3f })
+				drive.axleInfos.Add(new AxleInfo { leftWheel = Part<WheelCollider>(car, new Vector3(-0.8f, 0.35f, z)), rightWheel = Part<WheelCollider>(car, new Vector3(0.8f, 0.35f, z)), motorized = z < 0, steering = z > 0 });
+			GunControl gun = Part<GunControl>(car, Vector3.up);
+			gun.isPlayer = true;
+			gun.shooterMeshes = new Renderer[0];
+			Hitpoints hp = car.AddComponent<Hitpoints>();
+			hp.isPlayer = true;
+			hp.parts = new Transform[0];
+			PC pc = car.AddComponent<PC>();
+			pc.carCtrl = drive;
+			pc.gunCtrl = gun;
+			pc.hp = hp;
+			car.AddComponent<MoneyReceiver>();
+			car.AddComponent<PoliceArrest>().arrestSymbol = Host.Prefab("ArrestSymbol");
+		});
+	}
+
+	static T Part<T>(GameObject car, Vector3 at) where T : Component {
+		GameObject part = Host.Prefab(typeof(T).Name);
+		part.transform.parent = car.transform;
+		part.transform.localPosition = at;
+		return part.AddComponent<T>();
+	}
+
+	// The loading screen; the pad manager comes from the menus and stays across scenes.
+	static void Loading() {
+		new GameObject("GamepadManager").AddComponent<GamepadManager>();
+		new GameObject("LevelLoader").AddComponent<LevelLoader>();
+	}
+
+	static void Peaks() {
+		GameObject ground = Thing("Ground", Vector3.zero, new Vector3(2000f, 1f, 2000f), "Ground");
+		ground.layer = 15;
+		ground.GetComponent<BoxCollider>().center = Vector3.down * 0.5f;
+		Thing("Respawn", new Vector3(5f, 0f, 5f), Vector3.one, "Respawn").GetComponent<Collider>().enabled = false;
+		// The spawn wakes before the bags, which look for the player when they wake.
+		new GameObject("PlayerSpawn").AddComponent<PlayerSpawn2>();
+		GUIPooler texts = new GameObject("GUIPooler").AddComponent<GUIPooler>();
+		texts.smallText = FloatingText();
+		texts.largeText = FloatingText();
+		GameObject robber = Host.Prefab("Robber", r => {
+			Robber man = r.AddComponent<Robber>();
+			man.anim = r.AddComponent<Animation>();
+			man.rb = r.AddComponent<Rigidbody>();
+		});
+		foreach (GameObject bag in new[] { Thing("Bank", new Vector3(0f, 0f, 20f), Vector3.one * 16f, "Untagged", true), Thing("Kiosk", new Vector3(0f, 0f, -600f), Vector3.one * 16f, "Untagged", true) })
+			bag.AddComponent<MoneyBag>().robber = robber;
+		Thing("Main Street", new Vector3(0f, 0f, 150f), Vector3.one, "Finish").AddComponent<MyName>().setManually = true;
+		Thing("Cash", new Vector3(0f, 0.5f, -20f), Vector3.one).AddComponent<CollectableValue>().value = 100;
+		GameObject safezone = Thing("Safezone", new Vector3(300f, 0f, 0f), Vector3.one * 40f, "Untagged", true);
+		Transform spot = new GameObject("SafezoneSpot").transform;
+		spot.position = safezone.transform.position;
+		safezone.AddComponent<moneySafezone>().startspots = new[] { spot };
+		Thing("Home", new Vector3(330f, 0f, 0f), Vector3.one * 10f, "Untagged", true).AddComponent<moneyHome>();
+		new GameObject("Title").AddComponent<WinResultTitle>().myText = new GameObject("TitleText").AddComponent<TextMesh>();
+		new GameObject("ButtonBusted").AddComponent<ButtonBusted>();
+	}
+
+	static GameObject Thing(string name, Vector3 at, Vector3 size, string tag = "Untagged", bool trigger = false) {
+		GameObject thing = new GameObject(name) { tag = tag };
+		thing.transform.position = at;
+		BoxCollider box = thing.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = trigger;
+		return thing;
+	}
+
+	static GameObject FloatingText() {
+		return Host.Prefab("Text", text => text.AddComponent<ShowText>().myText = text.AddComponent<TextMesh>());
+	}
+}
