@@ -10,6 +10,7 @@ public class RoundTests {
 		Play.Fresh();
 		Play.Start("testdrive", Managers);
 		GameManager.Instance.GainMoney(2000);
+		UpgradeManager.Instance.CurrentVehicle(1);
 		UpgradeManager.Instance.PrepareCarPurchase(1);
 		UpgradeManager.Instance.ConfirmPurchase();
 		UpgradeManager.Instance.Prepare((int)UpgradeButton.CarSkill.armor);
@@ -123,9 +124,6 @@ public class RoundTests {
 	}
 
 	static PC EnterPeaks() {
-		// The sound manager's clips, as its prefab holds them (the start's prefab leaves them out).
-		SoundManager sound = SoundManager.Instance;
-		sound.musicTrack = sound.startGetaway = sound.duringGetaway = sound.endGetaway = new[] { new AudioClip() };
 		Host.RegisterScene("loading", Loading);
 		Host.RegisterScene("peaks", Peaks);
 		PlayerPrefs.SetString("CurrentLevel", "peaks");
