@@ -14,6 +14,7 @@ namespace UnityEngine {
 			Engine.activeSceneIndex = -1;
 			Time.Reset();
 			Input.Reset();
+			InControl.InputManager.ActiveDevice = null;
 			PlayerPrefs.DeleteAll();
 			GUI.clicks.Clear();
 			GUI.lastLabels.Clear();
@@ -39,16 +40,18 @@ namespace UnityEngine {
 
 		public static void LoadScene(string name) { Engine.LoadSceneNow(name); }
 
-		// A prefab: an object kept out of the scene, never woken or updated, that Instantiate copies.
+		// A prefab: an object kept out of the scene, never woken or updated, that Instantiate copies. The objects
+		// that setup makes (its children) belong to the prefab too.
 		public static GameObject Prefab(string name, Action<GameObject> setup = null) {
+			bool outer = Engine.buildingAsset;
 			Engine.buildingAsset = true;
 			GameObject go;
 			try {
 				go = new GameObject(name);
+				setup?.Invoke(go);
 			} finally {
-				Engine.buildingAsset = false;
+				Engine.buildingAsset = outer;
 			}
-			setup?.Invoke(go);
 			return go;
 		}
 

@@ -1,0 +1,226 @@
+using System.IO;
+using InControl;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityStandardAssets.ImageEffects;
+using Xunit;
+
+// J12 menus and options, J13 level select, J14 sound, J16 tutorial, J19 HUD texts.
+public class MenuTests {
+	// J12: a level's HUD pause button and its pause menu, clicked with the mouse and walked with the arrows and Submit.
+	[Fact]
+	public void PauseMenuPausesChangesSettingsResumesAndQuits() {
+		Play.Fresh();
+		Play.Start();
+		ButtonScriptCS pause = null, quality = null, videoFx = null, resume = null, quit = null;
+		VignetteAndChromaticAberration vignette = null;
+		Host.RegisterScene("title", () => { });
+		Host.RegisterScene("testdrive", () => {
+			new GameObject("GamepadManager").AddComponent<GamepadManager>();
+			GameObject cam = new GameObject("Main Camera");
+			cam.AddComponent<Camera>();
+			cam.AddComponent<ClickButtons>();
+			cam.AddComponent<ClickButtons>().pausedOnly = true;
+			vignette = FxCamera();
+			pause = Button("PauseButton", ButtonScriptCS.ButtonType.Pause, 4f, false);
+			quality = Button("Quality", ButtonScriptCS.ButtonType.Quality, 2f);
+			videoFx = Button("VideoFX", ButtonScriptCS.ButtonType.VideoFX, 0f);
+			resume = Button("Resume", ButtonScriptCS.ButtonType.Pause, -2f);
+			quit = Button("Quit", ButtonScriptCS.ButtonType.Quit, -4f);
+		});
+		MySceneLoader.LoadLevel("testdrive");
+		Host.Step(3);
+		Assert.True(vignette.enabled);
+		int level = QualitySettings.GetQualityLevel();
+
+		Click(pause);
+		Assert.True(GameManager.Instance.isPaused);
+		Assert.Equal(0f, Time.timeScale);
+
+		Press(KeyCode.DownArrow);
+		Assert.True(quality.active);
+		Press(KeyCode.Return);
+		Assert.Equal((level + 1) % 3, PlayerPrefs.GetInt("Quality"));
+		Assert.Equal("QUALITY: " + QualitySettings.names[(level + 1) % 3], quality.myText.text);
+		Press(KeyCode.DownArrow);
+		Press(KeyCode.Return);
+		Assert.False(PlayerPrefsX.GetBool("VideoFX"));
+		Assert.False(vignette.enabled);
+		Assert.Equal("VIDEO FX: LOW", videoFx.myText.text);
+
+		Click(resume);
+		Assert.False(GameManager.Instance.isPaused);
+		Assert.Equal(1f, Time.timeScale);
+
+		Click(pause);
+		Click(quit);
+		Host.Step(3);
+		Assert.Equal("title", SceneManager.GetActiveScene().name);
+		Assert.Empty(Host.Errors);
+	}
+
+	// J12: the title's vehicle choice skips the cars not owned; the hard reset deletes the four saves and reloads.
+	[Fact]
+	public void TitleMenuChoosesOwnedCarsAndHardResetDeletesTheSaves() {
+		string dir = Play.Fresh();
+		Play.Start();
+		GameManager.Instance.GainMoney(5000);
+		UpgradeManager.Instance.PrepareCarPurchase(2);
+		UpgradeManager.Instance.ConfirmPurchase();
+		ChallengeManager.Instance.Save();
+		ButtonScriptCS vehicle = null, sfx = null, reset = null;
+		Host.RegisterScene("title", () => {
+			new GameObject("GamepadManager").AddComponent<GamepadManager>();
+			GameObject cam = new GameObject("Main Camera");
+			cam.AddComponent<Camera>();
+			cam.AddComponent<ClickButtons>().titleOnly = true;
+			vehicle = Button("Vehicle", ButtonScriptCS.ButtonType.Vehicle, 2f, false);
+			sfx = Button("SFX", ButtonScriptCS.ButtonType.SFXVolume, 0f, false);
+			reset = Button("Reset", ButtonScriptCS.ButtonType.Reset, -2f, false);
+		});
+		MySceneLoader.LoadLevel("title");
+		Host.Step(3);
+		Assert.Equal("CAR: Van", vehicle.myText.text);
+
+		Click(vehicle);
+		Assert.Equal("CAR: Sedan", vehicle.myText.text);
+		Click(vehicle);
+		Assert.Equal("CAR: Van", vehicle.myText.text);
+		Assert.Equal(2, UpgradeManager.Instance.getCurrentVehicleIndex());
+		Click(sfx);
+		Assert.Equal("SFX: OFF", sfx.myText.text);
+
+		string[] saves = { "playerInfo.dat", "challengeInfo.dat", "audioInfo.dat", "upgradeInfo.dat" };
+		foreach (string save in saves) Assert.True(File.Exists(Path.Combine(dir, save)), save);
+		Click(reset);
+		foreach (string save in saves) Assert.False(File.Exists(Path.Combine(dir, save)), save);
+		Assert.Equal("title", SceneManager.GetActiveScene().name);
+		Assert.Equal("CAR: Sedan", vehicle.myText.text);
+		Assert.Equal(0, GameManager.Instance.getStashMoney());
+		Assert.Empty(Host.Errors);
+	}
+
+	// J13: the level sets step with E, the arrows, the pad's trigger and Q, each writing its level; in the level the
+	// obstacles come and go with the wave and the bags.
+	[Fact]
+	public void LevelSelectStepsThroughLevelsAndObstaclesFollowWaveAndBags() {
+		Play.Fresh();
+		Play.Start();
+		Clips();
+		Renderer wall = null, gate = null;
+		Host.RegisterScene("title", () => {
+			new GameObject("GamepadManager").AddComponent<GamepadManager>();
+			new GameObject("SelectLevel").AddComponent<SelectLevel>().levelGos = new[] { LevelSet("tutorial"), LevelSet("testdrive"), LevelSet("peaks") };
+		});
+		Host.RegisterScene("testdrive", () => {
+			wall = Obstacle(false, false);
+			gate = Obstacle(true, true);
+		});
+		MySceneLoader.LoadLevel("title");
+		Host.Step(3);
+		Assert.Equal("tutorial", PlayerPrefs.GetString("CurrentLevel"));
+		Press(KeyCode.E);
+		Assert.Equal("testdrive", PlayerPrefs.GetString("CurrentLevel"));
+		Press(KeyCode.RightArrow);
+		Assert.Equal("peaks", PlayerPrefs.GetString("CurrentLevel"));
+		InputDevice pad = InputManager.ActiveDevice = new InputDevice("XBox One");
+		pad.RightTrigger.SetValue(1f);
+		Host.Step(2);
+		Assert.Equal("tutorial", PlayerPrefs.GetString("CurrentLevel"));
+		Press(KeyCode.Q);
+		Assert.Equal("peaks", PlayerPrefs.GetString("CurrentLevel"));
+		LevelData shown = Assert.Single(Play.All<LevelData>());
+		Assert.Equal("PEAKS", shown.myTitle.text);
+
+		MySceneLoader.LoadLevel("testdrive");
+		Host.Step(3);
+		GameManager.Instance.LoadingDone(true);
+		GameManager.Instance.GameStart();
+		GameManager.Instance.MoneyBagCount(1);
+		Host.Seconds(1.5f);
+		Assert.False(wall.enabled);
+		Assert.True(gate.enabled);
+		GameManager.Instance.WaveUp();
+		GameManager.Instance.WaveUp();
+		Host.Seconds(1.5f);
+		Assert.True(wall.enabled && wall.GetComponent<Collider>().enabled);
+		Assert.True(gate.enabled);
+		GameManager.Instance.MoneyUp();
+		Host.Seconds(1.5f);
+		Assert.False(gate.enabled || gate.GetComponent<Collider>().enabled);
+		Assert.Empty(Host.Errors);
+	}
+
+	// A level set of the level select: its LevelData with the texts it fills.
+	static GameObject LevelSet(string level) {
+		return Host.Prefab(level, go => {
+			LevelData data = go.AddComponent<LevelData>();
+			data.levelName = level;
+			data.myTitle = Text(go);
+			data.timeRecord = Text(go);
+			data.scoreRecord = Text(go);
+			data.myChallenges = Text(go);
+		});
+	}
+
+	static TextMesh Text(GameObject parent) {
+		GameObject go = new GameObject("Text");
+		go.transform.parent = parent.transform;
+		return go.AddComponent<TextMesh>();
+	}
+
+	// An obstacle that waits for wave 3 (bags false) or for all the bags; remove makes it go instead of come.
+	static Renderer Obstacle(bool bags, bool remove) {
+		LevelDependentObstacle obstacle = new GameObject("Obstacle").AddComponent<LevelDependentObstacle>();
+		obstacle.allBagsCollected = bags;
+		obstacle.remove = remove;
+		return obstacle.GetComponent<Renderer>();
+	}
+
+	// The SoundManager prefab's clips, as its Inspector holds them.
+	static void Clips() {
+		SoundManager sound = SoundManager.Instance;
+		sound.ambientStart = new AudioClip();
+		sound.ambientCops = new AudioClip();
+		sound.musicTrack = new[] { new AudioClip(), new AudioClip() };
+	}
+
+	// A menu button as the scene holds it: a text, a collider tagged "Button", in a column in front of the camera.
+	static ButtonScriptCS Button(string name, ButtonScriptCS.ButtonType type, float y, bool pausedOnly = true) {
+		GameObject go = new GameObject(name);
+		go.tag = "Button";
+		go.transform.position = new Vector3(0f, y, 10f);
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<TextMesh>();
+		ButtonScriptCS button = go.AddComponent<ButtonScriptCS>();
+		button.buttonType = type;
+		button.disableIfNotPaused = pausedOnly;
+		return button;
+	}
+
+	static VignetteAndChromaticAberration FxCamera() {
+		GameObject fx = new GameObject("Camera_FX");
+		CameraTransition transition = fx.AddComponent<CameraTransition>();
+		transition.myPostVHS = fx.AddComponent<postVHSPro>();
+		return transition.myVignet = fx.AddComponent<VignetteAndChromaticAberration>();
+	}
+
+	// A left click at the button's point on the screen of the camera at the origin looking along +z.
+	static void Click(ButtonScriptCS button) {
+		Vector3 p = button.transform.position;
+		float tanHalf = Mathf.Tan(30f * Mathf.Deg2Rad);
+		Host.SetMousePosition(new Vector3((p.x / p.z / tanHalf * Screen.height / Screen.width + 1f) * 0.5f * Screen.width,
+			(p.y / p.z / tanHalf + 1f) * 0.5f * Screen.height, 0f));
+		Host.SetMouseButton(0, true);
+		Host.Step();
+		Host.SetMouseButton(0, false);
+		Host.Seconds(0.3f);
+	}
+
+	static void Press(KeyCode key) {
+		Host.SetKey(key, true);
+		Host.Step();
+		Host.SetKey(key, false);
+		Host.Seconds(0.3f);
+	}
+}
