@@ -151,6 +151,171 @@ public class MenuTests {
 		Assert.Empty(Host.Errors);
 	}
 
+	// J14: intro music at the round's start, chase music and ambience with the cops, the effects asked for, the
+	// volumes saved and read back by the next start, the menu music and the random pitches following them.
+	[Fact]
+	public void SoundSwitchesPhasesPlaysEffectsAndKeepsVolumes() {
+		string dir = Play.Fresh();
+		AudioClip moneyUp = new AudioClip();
+		Play.Start(gameManager: prefab => prefab.GetComponent<GameManager>().moneyUpSFX = moneyUp);
+		Clips();
+		SoundManager sound = SoundManager.Instance;
+		GameManager.Instance.LoadingDone(true);
+		GameManager.Instance.GameStart();
+		Assert.True(sound.musicSource.isPlaying);
+		Assert.Same(sound.ambientStart, sound.musicSource.clip);
+		GameManager.Instance.AlertCops();
+		Assert.Contains(sound.musicSource.clip, sound.musicTrack);
+		Assert.True(sound.musicSource.isPlaying && sound.ambientSource.isPlaying);
+		Assert.Same(sound.ambientCops, sound.ambientSource.clip);
+		GameManager.Instance.MoneyUp();
+		Assert.Contains(sound.kanava, k => k.clip == moneyUp && k.isPlaying);
+
+		sound.SFXVolume(-1);
+		sound.MusicVolume(-1);
+		Host.Reset();
+		Host.dataPath = dir;
+		Play.Start();
+		Assert.Equal(80, SoundManager.Instance.getSFXVolume());
+		Assert.Equal(80, SoundManager.Instance.getMusicVolume());
+		AudioSource menuMusic = null, honk = null, siren = null;
+		Host.RegisterScene("title", () => {
+			menuMusic = new GameObject("MenuMusic").AddComponent<AudioSource>();
+			menuMusic.gameObject.AddComponent<MenuMusicVolume>().myAudio = menuMusic;
+			honk = new GameObject("Honk").AddComponent<AudioSource>();
+			honk.gameObject.AddComponent<randomPitch>();
+			siren = new GameObject("Siren").AddComponent<AudioSource>();
+			siren.gameObject.AddComponent<randomPitch>();
+		});
+		MySceneLoader.LoadLevel("title");
+		Host.Step(3);
+		Assert.Equal(0.8f, menuMusic.volume, 3);
+		Assert.True(menuMusic.ignoreListenerVolume);
+		Assert.InRange(honk.pitch, 0.6f, 1.2f);
+		Assert.InRange(siren.pitch, 0.6f, 1.2f);
+		Assert.NotEqual(honk.pitch, siren.pitch);
+		Assert.Empty(Host.Errors);
+	}
+
+	// J16: each trigger the player's car enters shows the next phase's texts (for an XBox pad) and slows the game
+	// down until the delay has run out.
+	[Fact]
+	public void TutorialTriggersShowNextPhaseAndPauseForTheDelay() {
+		Play.Fresh();
+		Play.Start();
+		InputManager.ActiveDevice = new InputDevice("XBox 360 Controller");
+		Tutoriaali tutorial = null;
+		Collider car = null, first = null, second = null;
+		Host.RegisterScene("tutorial", () => {
+			tutorial = new GameObject("Tutoriaali").AddComponent<Tutoriaali>();
+			tutorial.gameObject.AddComponent<TextMesh>();
+			tutorial.subtitle = Text(tutorial.gameObject);
+			tutorial.bg = new GameObject("Bg").AddComponent<MeshRenderer>();
+			tutorial.nappi = new GameObject("Continue");
+			tutorial.napinTeksti = tutorial.nappi.AddComponent<TextMesh>();
+			tutorial.nappi.SetActive(false);
+			car = new GameObject("Car").AddComponent<BoxCollider>();
+			car.tag = "Player";
+			first = Trigger(new Vector3(0f, 0f, 20f));
+			second = Trigger(new Vector3(0f, 0f, 60f));
+		});
+		MySceneLoader.LoadLevel("tutorial");
+		Host.Step(3);
+		GameManager.Instance.LoadingDone(true);
+		GameManager.Instance.GameStart();
+
+		Host.Trigger(first, car);
+		Host.Step(2);
+		Assert.Equal("MOVING AROUND: BASICS", tutorial.maintitle.text);
+		Assert.Equal("Drive your car with gamepad TRIGGERS and LEFT STICK", tutorial.subtitle.text);
+		Assert.True(tutorial.getPauseStatus() && tutorial.nappi.activeSelf && tutorial.bg.enabled);
+		Assert.Equal(0.17f, Time.timeScale, 3);
+		Assert.StartsWith("Continue...", tutorial.napinTeksti.text);
+		Host.Seconds(7.5f);
+		Assert.False(tutorial.getPauseStatus() || tutorial.nappi.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal("", tutorial.maintitle.text);
+
+		Host.Trigger(second, car);
+		Host.Step(2);
+		Assert.Equal("MOVING AROUND: ADVANCED", tutorial.maintitle.text);
+		Assert.Equal("Use TURBO by pressing GREEN (A) \nand HANDBRAKE by pressing BLUE (X)", tutorial.subtitle.text);
+		Assert.Empty(Host.Errors);
+	}
+
+	// J19: the HUD of a test drive shows the speed, the bank notice, the beta bar, the fps, the odometer, the picked
+	// money rising and hiding, the headlines turning in the chase and the all-bags notice.
+	[Fact]
+	public void HudShowsItsTexts() {
+		Play.Fresh();
+		Play.Start();
+		Clips();
+		TextMesh speed = null, news = null, bank = null, odo = null;
+		GUIText fps = null;
+		GameObject car = null, allBags = null;
+		Host.RegisterScene("testdrive", () => {
+			new GameObject("GUIPooler").AddComponent<GUIPooler>().smallText = Host.Prefab("SmallText", go =>
+				go.AddComponent<ShowText>().myText = go.AddComponent<TextMesh>());
+			car = new GameObject("Car");
+			car.AddComponent<MoneyReceiver>();
+			speed = new GameObject("Speed").AddComponent<TextMesh>();
+			speed.gameObject.AddComponent<textSpeed>();
+			news = new GameObject("News").AddComponent<TextMesh>();
+			news.gameObject.AddComponent<NewsText>();
+			bank = new GameObject("Bank").AddComponent<TextMesh>();
+			bank.text = "BANK";
+			bank.gameObject.AddComponent<BankGuide>().myText = bank;
+			allBags = new GameObject("AllBags");
+			new GameObject("AllBagsShow").AddComponent<AllBagsCollectedShow>().target = allBags;
+			odo = new GameObject("Odo").AddComponent<TextMesh>();
+			odo.gameObject.AddComponent<DebugTextMileage>().myText = odo;
+			fps = new GameObject("Fps").AddComponent<GUIText>();
+			fps.gameObject.AddComponent<DebugFps>();
+			new GameObject("Beta").AddComponent<BetaInfo>().doRender = true;
+		});
+		MySceneLoader.LoadLevel("testdrive");
+		Host.Step(3);
+		GameManager.Instance.LoadingDone(true);
+		GameManager.Instance.GameStart();
+		GameManager.Instance.MoneyBagCount(1);
+		GameManager.Instance.playerMagnitude = 87.6f;
+		UpgradeManager.Instance.UpdateMileage(1234);
+		Host.Seconds(0.6f);
+		Assert.Equal("88 km/h", speed.text);
+		Assert.Equal("TUTORIAL LEVELS DO NOT ACCUMULATE MONEY", bank.text);
+		Assert.Equal("ODO 1234", odo.text);
+		Assert.Equal(50f.ToString("f1") + "FPS", fps.text);
+		Assert.StartsWith("PAKO 2 BETA v1.0 --- GAME PROGRESS WILL BE RESET", Assert.Single(Host.GuiLabels));
+		Press(KeyCode.Y);
+		Assert.Equal("PAKO 2 BETA v1.0", Assert.Single(Host.GuiLabels));
+
+		Assert.Equal("SHOTGUN BLAST FIRED AT HONEST HANK'S STORE", news.text);
+		car.SendMessage("PickedMoney", 150);
+		ShowText money = Assert.Single(Play.All<ShowText>());
+		float y = money.transform.position.y;
+		Host.Seconds(0.3f);
+		Assert.Equal("$150", money.myText.text);
+		Assert.True(money.transform.position.y > y + 1f);
+		Host.Seconds(0.7f);
+		Assert.False(money.gameObject.activeSelf);
+		Host.Seconds(7f);
+		Assert.Equal("UNIDENTIFIED VEHICLE CAUSES HAVOC AT NEARBY MALL", news.text);
+
+		Assert.False(allBags.activeSelf);
+		GameManager.Instance.MoneyUp();
+		Host.Seconds(1.5f);
+		Assert.True(allBags.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
+	static Collider Trigger(Vector3 position) {
+		BoxCollider box = new GameObject("TutorialTrigger").AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.transform.position = position;
+		box.gameObject.AddComponent<TutorialTrigger>();
+		return box;
+	}
+
 	// A level set of the level select: its LevelData with the texts it fills.
 	static GameObject LevelSet(string level) {
 		return Host.Prefab(level, go => {
