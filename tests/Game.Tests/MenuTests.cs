@@ -173,11 +173,12 @@ public class MenuTests {
 
 		sound.SFXVolume(-1);
 		sound.MusicVolume(-1);
+		sound.MusicVolume(-1);
 		Host.Reset();
 		Host.dataPath = dir;
 		Play.Start();
 		Assert.Equal(80, SoundManager.Instance.getSFXVolume());
-		Assert.Equal(80, SoundManager.Instance.getMusicVolume());
+		Assert.Equal(60, SoundManager.Instance.getMusicVolume());
 		AudioSource menuMusic = null, honk = null, siren = null;
 		Host.RegisterScene("title", () => {
 			menuMusic = new GameObject("MenuMusic").AddComponent<AudioSource>();
@@ -189,7 +190,7 @@ public class MenuTests {
 		});
 		MySceneLoader.LoadLevel("title");
 		Host.Step(3);
-		Assert.Equal(0.8f, menuMusic.volume, 3);
+		Assert.Equal(0.6f, menuMusic.volume, 3);
 		Assert.True(menuMusic.ignoreListenerVolume);
 		Assert.InRange(honk.pitch, 0.6f, 1.2f);
 		Assert.InRange(siren.pitch, 0.6f, 1.2f);
