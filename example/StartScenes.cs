@@ -25,7 +25,10 @@ public static class StartScenes {
 				sound.ambientSource = prefab.AddComponent<AudioSource>();
 				sound.musicSource = prefab.AddComponent<AudioSource>();
 				sound.speechSource = prefab.AddComponent<AudioSource>();
-				sound.musicTrack = sound.startGetaway = sound.duringGetaway = sound.endGetaway = new[] { new AudioClip() };
+				sound.ambientStart = new AudioClip();
+				sound.ambientCops = new AudioClip();
+				sound.musicTrack = new[] { new AudioClip(), new AudioClip() };
+				sound.startGetaway = sound.duringGetaway = sound.endGetaway = new[] { new AudioClip() };
 			});
 			loader.challengeManager = Host.Prefab("ChallengeManager", prefab => prefab.AddComponent<ChallengeManager>());
 			loader.naviManager = Host.Prefab("NaviManager", prefab => prefab.AddComponent<NaviManager>());

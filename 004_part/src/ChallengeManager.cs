@@ -252,6 +252,6 @@ public class ChallengeManager : MonoBehaviour {
 		if(File.Exists(Application.persistentDataPath + "/challengeInfo.dat")) {
 			File.Delete(Application.persistentDataPath + "/challengeInfo.dat");
 		}
-		achievements = null;
+		achievements = new List<string>();
 	}
 }

@@ -63,8 +63,9 @@ public class MenuTests {
 	[Fact]
 	public void TitleMenuChoosesOwnedCarsAndHardResetDeletesTheSaves() {
 		string dir = Play.Fresh();
-		Play.Start();
+		Play.Start(gameManager: prefab => prefab.GetComponent<GameManager>().vehicles = new[] { Host.Prefab("Sedan"), Host.Prefab("Pickup"), Host.Prefab("Van") });
 		GameManager.Instance.GainMoney(5000);
+		UpgradeManager.Instance.CurrentVehicle(2);
 		UpgradeManager.Instance.PrepareCarPurchase(2);
 		UpgradeManager.Instance.ConfirmPurchase();
 		ChallengeManager.Instance.Save();
@@ -97,6 +98,7 @@ public class MenuTests {
 		Assert.Equal("title", SceneManager.GetActiveScene().name);
 		Assert.Equal("CAR: Sedan", vehicle.myText.text);
 		Assert.Equal(0, GameManager.Instance.getStashMoney());
+		Assert.StartsWith("COMPLETED: 0/10", ChallengeManager.Instance.ListAll());
 		Assert.Empty(Host.Errors);
 	}
 
@@ -106,7 +108,6 @@ public class MenuTests {
 	public void LevelSelectStepsThroughLevelsAndObstaclesFollowWaveAndBags() {
 		Play.Fresh();
 		Play.Start();
-		Clips();
 		Renderer wall = null, gate = null;
 		Host.RegisterScene("title", () => {
 			new GameObject("GamepadManager").AddComponent<GamepadManager>();
@@ -158,7 +159,6 @@ public class MenuTests {
 		string dir = Play.Fresh();
 		AudioClip moneyUp = new AudioClip();
 		Play.Start(gameManager: prefab => prefab.GetComponent<GameManager>().moneyUpSFX = moneyUp);
-		Clips();
 		SoundManager sound = SoundManager.Instance;
 		GameManager.Instance.LoadingDone(true);
 		GameManager.Instance.GameStart();
@@ -250,7 +250,6 @@ public class MenuTests {
 	public void HudShowsItsTexts() {
 		Play.Fresh();
 		Play.Start();
-		Clips();
 		TextMesh speed = null, news = null, bank = null, odo = null;
 		GUIText fps = null;
 		GameObject car = null, allBags = null;
@@ -344,13 +343,6 @@ public class MenuTests {
 	}
 
 	// The SoundManager prefab's clips, as its Inspector holds them.
-	static void Clips() {
-		SoundManager sound = SoundManager.Instance;
-		sound.ambientStart = new AudioClip();
-		sound.ambientCops = new AudioClip();
-		sound.musicTrack = new[] { new AudioClip(), new AudioClip() };
-	}
-
 	// A menu button as the scene holds it: a text, a collider tagged "Button", in a column in front of the camera.
 	static ButtonScriptCS Button(string name, ButtonScriptCS.ButtonType type, float y, bool pausedOnly = true) {
 		GameObject go = new GameObject(name);
