@@ -345,6 +345,7 @@ class SteamStatsAndAchievements : MonoBehaviour
 			SteamUserStats.SetStat("AverageLifespan", m_flAverageLifespan);
 			SteamUserStats.SetStat("MaxMoney", m_nMaxMoney);
 			SteamUserStats.SetStat("MaxRatio", m_nMaxRatio);
+			SteamUserStats.SetStat("MaxSecondsPeaks", m_flMaxSecondsPeaks);
 			
 			
 			

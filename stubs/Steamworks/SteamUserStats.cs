@@ -209,6 +209,19 @@ namespace Steamworks
 			}
 		}
 
+		/// <summary>The kept best score of the named board, or null while it has none (for the host).</summary>
+		internal static int? BestScore(string pchLeaderboardName)
+		{
+			lock (SteamAPI.Sync)
+			{
+				ulong handle;
+				int best;
+				if (s_leaderboards.TryGetValue(pchLeaderboardName, out handle) && s_bestScores.TryGetValue(handle, out best))
+					return best;
+				return null;
+			}
+		}
+
 		private static void Copy<TValue>(Dictionary<string, TValue> from, Dictionary<string, TValue> to)
 		{
 			to.Clear();
