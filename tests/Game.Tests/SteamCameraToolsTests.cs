@@ -1,22 +1,53 @@
 using System;
 using Steamworks;
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
 using Xunit;
 
 // J15 Steam stats, achievements and leaderboards; J18 camera and effects; J22 developer tools.
 public class SteamCameraToolsTests {
-	// The level as its scene file holds it: the Preloader, the player's spawn spot and a police car parked
-	// far off; the player's car carries the arrest check.
+	// The level as its scene file holds it: the pad, the player's spawn spot, a police car parked far off, the
+	// safe zone, the camera rig with its shaking camera, the effects camera and a bullet-time volume.
 	static void RegisterPeaks() {
 		Host.RegisterScene("peaks", () => {
-			new GameObject("Preloader").AddComponent<Preloader>();
+			new GameObject("GamepadManager").AddComponent<GamepadManager>();
 			new GameObject("Spawn") { tag = "Respawn" };
 			new GameObject("PlayerSpawn").AddComponent<PlayerSpawn2>();
 			GameObject cop = new GameObject("Cop") { tag = "Enemy" };
 			cop.AddComponent<BoxCollider>();
 			cop.transform.position = Vector3.right * 1000f;
+			new GameObject("safeZone").transform.position = Vector3.forward * 100f;
+			GameObject rig = new GameObject("CameraRig");
+			GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.transform.parent = rig.transform;
+			camera.transform.localPosition = new Vector3(0f, 40f, -40f);
+			camera.AddComponent<Camera>();
+			camera.AddComponent<Shake>();
+			rig.AddComponent<Follower>().myCamera = camera.transform;
+			FXCameraObject();
+			GameObject slowMo = new GameObject("BulletTime");
+			slowMo.AddComponent<BoxCollider>().isTrigger = true;
+			slowMo.AddComponent<BulletTimeTrigger>();
 		});
 		Host.RegisterScene("loading", () => new GameObject("LevelLoader").AddComponent<LevelLoader>());
+	}
+
+	static void FXCameraObject() {
+		GameObject fx = new GameObject("Camera_FX");
+		fx.AddComponent<FXCamera>();
+		CameraTransition transition = fx.AddComponent<CameraTransition>();
+		transition.myPostVHS = fx.AddComponent<postVHSPro>();
+		transition.myPostVHS.screenLinesNum = 240f;
+		transition.myVignet = fx.AddComponent<VignetteAndChromaticAberration>();
+	}
+
+	// The garage as its scene file holds it: the pad, the effects camera and the menu camera over the car on show.
+	static void RegisterGarage() {
+		Host.RegisterScene("garage", () => {
+			new GameObject("GamepadManager").AddComponent<GamepadManager>();
+			FXCameraObject();
+			new GameObject("MenuCamera").AddComponent<MenuCamera>().target = new GameObject("ShowCar").transform;
+		});
 	}
 
 	static void StartGame() {
@@ -24,19 +55,27 @@ public class SteamCameraToolsTests {
 		GameObject car = Host.Prefab("Car", prefab => {
 			prefab.tag = "Player";
 			prefab.AddComponent<BoxCollider>();
+			prefab.AddComponent<Rigidbody>();
 			prefab.AddComponent<PoliceArrest>().arrestSymbol = Host.Prefab("ArrestSymbol");
+			CompassHome compass = prefab.AddComponent<CompassHome>();
+			compass.obuHimaan = Host.Prefab("Arrow");
+			compass.tekstiHimaan = Host.Prefab("Distance", text => text.AddComponent<TextMesh>());
 		});
-		Play.Start("peaks", manager => manager.GetComponent<GameManager>().vehicles = new[] { car });
+		Play.Start("title", manager => manager.GetComponent<GameManager>().vehicles = new[] { car });
 		// The chase music the SoundManager prefab holds (the start's prefab gives none).
 		SoundManager.Instance.musicTrack = new[] { new AudioClip() };
+	}
+
+	static void StartRound() {
+		PlayerPrefs.SetString("CurrentLevel", "peaks");
+		MySceneLoader.LoadLevel("loading");
+		Host.Step(10);
 	}
 
 	// A round in peaks: the cops are alerted, the police car reaches the player after the given seconds
 	// and the arrest check busts them; returns the chase time.
 	static float BustedRound(float escapeSeconds) {
-		PlayerPrefs.SetString("CurrentLevel", "peaks");
-		MySceneLoader.LoadLevel("loading");
-		Host.Step(10);
+		StartRound();
 		GameManager.Instance.AlertCops();
 		Host.Seconds(escapeSeconds);
 		GameObject.Find("Cop").transform.position = GameManager.Instance.playerTransform.position;
@@ -85,6 +124,87 @@ public class SteamCameraToolsTests {
 		Assert.Equal(2, IntStat("NumGames"));
 		Assert.Equal(firstChase, Stat("MaxSecondsPeaks"));
 		Assert.Equal(best, Host.LeaderboardScore("peaks_time"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void CameraFollowsThePlayerShakesSlowsTimeAndPointsHome() {
+		Play.Fresh();
+		StartGame();
+		StartRound();
+		GameObject car = GameManager.Instance.player;
+		Transform rig = GameObject.Find("CameraRig").transform;
+		Transform camera = Camera.main.transform;
+		Vector3 cameraAt = camera.localPosition;
+
+		car.GetComponent<Rigidbody>().velocity = Vector3.forward * 10f;
+		Host.Seconds(3f);
+		Assert.True(car.transform.position.z > 25f);
+		Assert.True(Vector3.Distance(rig.position, car.transform.position) < 10f, rig.position + " " + car.transform.position);
+
+		camera.gameObject.SendMessage("ShakeMe");
+		Host.Step();
+		Assert.NotEqual(cameraAt, camera.localPosition);
+		Host.Seconds(0.3f);
+		Assert.Equal(cameraAt, camera.localPosition);
+
+		Host.Trigger(GameObject.Find("BulletTime").GetComponent<Collider>(), car.GetComponent<Collider>());
+		Host.Step();
+		Assert.Equal(0.17f, Time.timeScale);
+		Host.Seconds(3f);
+		Assert.Equal(1f, Time.timeScale);
+
+		car.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		Host.SetKey(KeyCode.E, true);
+		Host.Step();
+		CompassHome compass = car.GetComponent<CompassHome>();
+		Vector3 home = GameObject.Find("safeZone").transform.position;
+		Assert.True(compass.pointMeHome.activeSelf);
+		Assert.Equal(car.transform.position + (home - car.transform.position).normalized * 20f, compass.pointMeHome.transform.position);
+		Assert.Equal(Mathf.Floor(Vector3.Distance(home, car.transform.position)) + "m", compass.distHome.GetComponent<TextMesh>().text);
+		Host.SetKey(KeyCode.E, false);
+		Host.Step();
+		Assert.False(compass.pointMeHome.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void EffectsCameraPlaysItsTransitionsAndMenuCameraOrbits() {
+		Play.Fresh();
+		StartGame();
+		RegisterGarage();
+		MySceneLoader.LoadLevel("garage");
+		Host.Step(10);
+		FXCamera fx = FXCamera.Instance;
+		postVHSPro vhs = fx.GetComponent<postVHSPro>();
+		VignetteAndChromaticAberration vignette = fx.GetComponent<VignetteAndChromaticAberration>();
+		Transform camera = GameObject.Find("MenuCamera").transform, car = GameObject.Find("ShowCar").transform;
+		Vector3 offset = camera.position - car.position;
+		Assert.True(offset.z > 3f);
+
+		car.Rotate(Vector3.up * 180f);
+		Host.Seconds(5f);
+		Assert.True(Vector3.Distance(car.position + car.rotation * offset, camera.position) < 0.1f);
+		Assert.True(Vector3.Angle(camera.forward, car.position - camera.position) < 1f);
+
+		fx.gameObject.SendMessage("Snadi");
+		Host.Step();
+		Assert.True(vhs.tapeNoiseAmount < 0.6f);
+		Host.Seconds(0.5f);
+		Assert.Equal(0.64f, vhs.tapeNoiseAmount);
+
+		MySceneLoader.LoadLevel("garage");
+		Assert.True(vhs.tapeNoiseOn);
+		Host.Seconds(1f);
+		Assert.False(vhs.tapeNoiseOn);
+		Assert.Same(fx, Assert.Single(Play.All<FXCamera>()));
+
+		NaviManager.Instance.VideoFX(1);
+		Assert.False(vignette.enabled);
+		fx.gameObject.SendMessage("Vaihto");
+		Assert.False(vhs.tapeNoiseOn);
+		NaviManager.Instance.VideoFX(1);
+		Assert.True(vignette.enabled);
 		Assert.Empty(Host.Errors);
 	}
 }
