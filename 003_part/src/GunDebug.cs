@@ -71,9 +71,8 @@ public class GunDebug : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// Every frame runs the box cast without checking fire rate or magazine, so this component
-		// only shows and logs the cast.
-		BoxcastShoot ();
+		Aim ();
+		Shoot ();
 
 	}
 	

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Steamworks;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
@@ -49,6 +50,24 @@ public class SteamCameraToolsTests {
 			new GameObject("MenuCamera").AddComponent<MenuCamera>().target = new GameObject("ShowCar").transform;
 		});
 	}
+
+	// The developers' test scene: each tool with the objects and Inspector values it reads.
+	static void RegisterDevScene(string dataFolder) {
+		Host.RegisterScene("devtools", () => {
+			GunDebug gun = new GameObject("GunDebug").AddComponent<GunDebug>();
+			gun.isPlayer = true;
+			gun.aimX = 1f;
+			gun.magazine = 3;
+			gun.reloadTime = 1f;
+			gun.shootParticles = gun.gameObject.AddComponent<ParticleSystem>();
+			gun.luoti = Host.Prefab("BulletHole");
+			GameObject target = new GameObject("Target") { tag = "Breakable" };
+			target.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
+			target.transform.position = Vector3.back * 8f;
+		});
+	}
+
+	static int Count(string name) { return Play.All<Transform>().Count(t => t.name == name); }
 
 	static void StartGame() {
 		RegisterPeaks();
@@ -205,6 +224,29 @@ public class SteamCameraToolsTests {
 		Assert.False(vhs.tapeNoiseOn);
 		NaviManager.Instance.VideoFX(1);
 		Assert.True(vignette.enabled);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void GunDebugAimsShootsAndReloads() {
+		string dir = Play.Fresh();
+		Play.Start("title");
+		RegisterDevScene(dir);
+		MySceneLoader.LoadLevel("devtools");
+		Host.Seconds(0.2f);
+		GunDebug gun = Play.All<GunDebug>()[0];
+
+		Assert.True(Vector3.Angle(Vector3.back, gun.transform.forward) < 0.1f);
+		Assert.Equal(2, gun.magazine);
+		Assert.Equal(1, Count("BulletHole(Clone)"));
+		Host.Seconds(0.6f);
+		Assert.Equal(0, gun.magazine);
+		Assert.Equal(3, Count("BulletHole(Clone)"));
+		Host.Seconds(0.5f);
+		Assert.Equal(0, gun.magazine);
+		Host.Seconds(0.6f);
+		Assert.Equal(3, GameManager.Instance.currentBullets);
+		Assert.True(gun.magazine > 0);
 		Assert.Empty(Host.Errors);
 	}
 }
