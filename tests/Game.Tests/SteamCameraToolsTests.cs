@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using InControl;
 using Steamworks;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
@@ -64,6 +66,21 @@ public class SteamCameraToolsTests {
 			GameObject target = new GameObject("Target") { tag = "Breakable" };
 			target.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
 			target.transform.position = Vector3.back * 8f;
+			GameObject marker = new GameObject("Marker");
+			DebugDrawMe drawMe = new GameObject("DebugDrawMe").AddComponent<DebugDrawMe>();
+			drawMe.drawable = marker;
+			drawMe.maxCopies = 3;
+			GameObject tools = new GameObject("Tools");
+			tools.AddComponent<AdjustScript>();
+			tools.AddComponent<AsciiTester>().myText = tools.AddComponent<TextMesh>();
+			tools.AddComponent<videoCapture>().folder = Path.Combine(dataFolder, "movie");
+			tools.AddComponent<CameraAnimTest>().myPostVHS = tools.AddComponent<postVHSPro>();
+			new GameObject("Lift").AddComponent<LerpOnSpacebarScript>();
+			new GameObject("Curve").AddComponent<CurvTest>().pallo = new GameObject("Ball");
+			iTweenPath path = new GameObject("EnemyPath").AddComponent<iTweenPath>();
+			path.pathName = "EnemyPath";
+			path.nodes.AddRange(new[] { Vector3.zero, new Vector3(10f, 0f, 0f), new Vector3(10f, 0f, 10f) });
+			new GameObject("Walker").AddComponent<itweenTest>();
 		});
 	}
 
@@ -193,7 +210,7 @@ public class SteamCameraToolsTests {
 		StartGame();
 		RegisterGarage();
 		MySceneLoader.LoadLevel("garage");
-		Host.Step(10);
+		Host.Seconds(1f);
 		FXCamera fx = FXCamera.Instance;
 		postVHSPro vhs = fx.GetComponent<postVHSPro>();
 		VignetteAndChromaticAberration vignette = fx.GetComponent<VignetteAndChromaticAberration>();
@@ -202,8 +219,8 @@ public class SteamCameraToolsTests {
 		Assert.True(offset.z > 3f);
 
 		car.Rotate(Vector3.up * 180f);
-		Host.Seconds(5f);
-		Assert.True(Vector3.Distance(car.position + car.rotation * offset, camera.position) < 0.1f);
+		Host.Seconds(8f);
+		Assert.True(Vector3.Distance(car.position + car.rotation * offset, camera.position) < 0.05f);
 		Assert.True(Vector3.Angle(camera.forward, car.position - camera.position) < 1f);
 
 		fx.gameObject.SendMessage("Snadi");
@@ -247,6 +264,62 @@ public class SteamCameraToolsTests {
 		Host.Seconds(0.6f);
 		Assert.Equal(3, GameManager.Instance.currentBullets);
 		Assert.True(gun.magazine > 0);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void DebugToolsDrawPrintCaptureAdjustAndFollowTheirInput() {
+		string dir = Play.Fresh();
+		Play.Start("title");
+		RegisterDevScene(dir);
+		InputDevice pad = new InputDevice("XBox");
+		InputManager.ActiveDevice = pad;
+		MySceneLoader.LoadLevel("devtools");
+		Host.Step(2);
+		GameObject tools = GameObject.Find("Tools");
+		Transform walker = GameObject.Find("Walker").transform, ball = GameObject.Find("Ball").transform;
+		LerpOnSpacebarScript lift = Play.All<LerpOnSpacebarScript>()[0];
+		postVHSPro vhs = tools.GetComponent<postVHSPro>();
+
+		Host.Seconds(1.5f);
+		Assert.True(Vector3.Distance(new Vector3(10f, 0f, 0f), walker.position) < 0.2f, walker.position.ToString());
+		Assert.Equal(3, Count("Marker(Clone)"));
+		Assert.Equal("\u25AE\u25AE\u25AE\u25AE\u25AE", tools.GetComponent<TextMesh>().text);
+		Assert.Equal(Mathf.PingPong(Time.time, 0.5f), vhs.tapeNoiseAmount);
+		Assert.Equal(vhs.tapeNoiseAmount * 24f, vhs.screenLinesNum);
+		Assert.Equal(75, Directory.GetFiles(Path.Combine(dir, "movie")).Length);
+		Assert.True(File.Exists(Path.Combine(dir, "movie", "shot " + Time.frameCount.ToString("D4") + ".png")));
+
+		float low = ball.position.y;
+		pad.RightTrigger.SetValue(1f);
+		Host.Seconds(1.6f);
+		Assert.Equal(new Vector3(10f, 0f, 10f), walker.position);
+		Assert.Equal(3, Count("Marker(Clone)"));
+		Assert.Equal(10f, lift.currSpeed);
+		Assert.True(ball.position.y > low * 4f);
+		float top = ball.position.y, liftAt = lift.transform.position.y;
+		Host.Step();
+		Assert.True(lift.transform.position.y > liftAt);
+		pad.RightTrigger.SetValue(0f);
+		Host.Seconds(1.2f);
+		Assert.Equal(-10f, lift.currSpeed);
+		Assert.True(ball.position.y < top);
+
+		File.Delete(Path.Combine(dir, "playerInfo.dat"));
+		Host.ClickGUI("SAVE");
+		Host.Step();
+		Assert.True(File.Exists(Path.Combine(dir, "playerInfo.dat")));
+		GameManager.Instance.setCompleteStatus("peaks", true);
+		Host.ClickGUI("LOAD");
+		Host.Step();
+		Assert.False(GameManager.Instance.getCompleteStatus("peaks"));
+		int health = GameManager.Instance.currentHitpoints;
+		Host.ClickGUI("Health up");
+		Host.Step();
+		Assert.Equal(health + 1, GameManager.Instance.currentHitpoints);
+		Host.ClickGUI("Health down");
+		Host.Step();
+		Assert.Equal(health, GameManager.Instance.currentHitpoints);
 		Assert.Empty(Host.Errors);
 	}
 }
