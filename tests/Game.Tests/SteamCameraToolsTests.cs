@@ -116,6 +116,7 @@ public class SteamCameraToolsTests {
 		Host.Seconds(escapeSeconds);
 		GameObject.Find("Cop").transform.position = GameManager.Instance.playerTransform.position;
 		for (int i = 0; i < 1000 && !GameManager.Instance.gameOver; i++) Host.Step();
+		// The stats are stored and the four boards found and uploaded one at a time.
 		Host.Step(40);
 		return GameManager.Instance.getChaseTime();
 	}
@@ -176,7 +177,7 @@ public class SteamCameraToolsTests {
 		car.GetComponent<Rigidbody>().velocity = Vector3.forward * 10f;
 		Host.Seconds(3f);
 		Assert.True(car.transform.position.z > 25f);
-		Assert.True(Vector3.Distance(rig.position, car.transform.position) < 10f, rig.position + " " + car.transform.position);
+		Assert.True(Vector3.Distance(rig.position, car.transform.position) < 10f);
 
 		camera.gameObject.SendMessage("ShakeMe");
 		Host.Step();
@@ -282,7 +283,7 @@ public class SteamCameraToolsTests {
 		postVHSPro vhs = tools.GetComponent<postVHSPro>();
 
 		Host.Seconds(1.5f);
-		Assert.True(Vector3.Distance(new Vector3(10f, 0f, 0f), walker.position) < 0.2f, walker.position.ToString());
+		Assert.True(Vector3.Distance(new Vector3(10f, 0f, 0f), walker.position) < 0.2f);
 		Assert.Equal(3, Count("Marker(Clone)"));
 		Assert.Equal("\u25AE\u25AE\u25AE\u25AE\u25AE", tools.GetComponent<TextMesh>().text);
 		Assert.Equal(Mathf.PingPong(Time.time, 0.5f), vhs.tapeNoiseAmount);
