@@ -70,8 +70,6 @@ namespace UnityEngine {
 		public static void ClickGUI(string text) { GUI.clicks.Add(text); }
 		public static void SetVisible(Renderer renderer, bool visible) { renderer.hiddenByHost = !visible; }
 		public static bool QuitRequested { get { return Application.quitRequested; } }
-		// The best score a Steam leaderboard keeps (they last for the process), or null while it has none.
-		public static int? LeaderboardScore(string board) { return Steamworks.SteamUserStats.BestScore(board); }
 
 		public static void Trigger(Collider a, Collider b, string message = "OnTriggerEnter") {
 			foreach (var pair in new[] { (a, b), (b, a) })

@@ -98,8 +98,6 @@ public class SteamCameraToolsTests {
 			compass.tekstiHimaan = Host.Prefab("Distance", text => text.AddComponent<TextMesh>());
 		});
 		Play.Start("title", manager => manager.GetComponent<GameManager>().vehicles = new[] { car });
-		// The chase music the SoundManager prefab holds (the start's prefab gives none).
-		SoundManager.Instance.musicTrack = new[] { new AudioClip() };
 	}
 
 	static void StartRound() {
@@ -135,7 +133,7 @@ public class SteamCameraToolsTests {
 	public void LostRoundStoresStatsUnlocksBustedAndUploadsBestScores() {
 		SteamUserStats.ResetAllStats(true);
 		string dir = Play.Fresh();
-		int before = Host.LeaderboardScore("peaks_time") ?? 0;
+		int before = SteamUserStats.BestScore("peaks_time") ?? 0;
 		StartGame();
 		float firstChase = BustedRound(5f);
 
@@ -145,10 +143,10 @@ public class SteamCameraToolsTests {
 		SteamUserStats.GetAchievement("ACH_BUSTED", out bool busted);
 		Assert.True(busted);
 		int best = Math.Max(before, (int)(firstChase * 1000f));
-		Assert.Equal(best, Host.LeaderboardScore("peaks_time"));
-		Assert.NotNull(Host.LeaderboardScore("ratio_max"));
-		Assert.NotNull(Host.LeaderboardScore("robbery_total"));
-		Assert.NotNull(Host.LeaderboardScore("reward_max"));
+		Assert.Equal(best, SteamUserStats.BestScore("peaks_time"));
+		Assert.NotNull(SteamUserStats.BestScore("ratio_max"));
+		Assert.NotNull(SteamUserStats.BestScore("robbery_total"));
+		Assert.NotNull(SteamUserStats.BestScore("reward_max"));
 
 		// A new run reads the stored stats back; its shorter chase keeps the longest one and the best score.
 		Host.Reset();
@@ -160,7 +158,7 @@ public class SteamCameraToolsTests {
 		Assert.Equal(2, IntStat("NumGamesBusted"));
 		Assert.Equal(2, IntStat("NumGames"));
 		Assert.Equal(firstChase, Stat("MaxSecondsPeaks"));
-		Assert.Equal(best, Host.LeaderboardScore("peaks_time"));
+		Assert.Equal(best, SteamUserStats.BestScore("peaks_time"));
 		Assert.Empty(Host.Errors);
 	}
 
