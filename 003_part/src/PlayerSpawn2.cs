@@ -55,10 +55,9 @@ public class PlayerSpawn2 : MonoBehaviour
 			Vector3 spawnPos = respawnSpots[i].transform.position;
 			// The ray starts 100 units above the spot so floor below it is found. Only a hit on
 			// layer 15 moves the spawn; otherwise the spot's own position is used.
-			spawnPos += Vector3.up * 100f;
 			RaycastHit hit;
 	
-			if (Physics.Raycast(spawnPos, -Vector3.up, out hit))
+			if (Physics.Raycast(spawnPos + Vector3.up * 100f, -Vector3.up, out hit))
 			{
 				if (hit.collider.gameObject.layer == 15)
 				{
