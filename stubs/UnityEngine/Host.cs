@@ -74,6 +74,12 @@ namespace UnityEngine {
 					receiver.SendMessage(message, pair.Item2, SendMessageOptions.DontRequireReceiver);
 		}
 
+		// The tyre slip that physics would report for the wheel while it touches the ground.
+		public static void SetWheelSlip(WheelCollider wheel, float forward, float sideways) {
+			wheel.forwardSlip = forward;
+			wheel.sidewaysSlip = sideways;
+		}
+
 		public static void Collide(Collider a, Collider b, Vector3 relativeVelocity, string message = "OnCollisionEnter") {
 			Vector3 point = (a.bounds.center + b.bounds.center) * 0.5f;
 			foreach (GameObject receiver in Receivers(a))

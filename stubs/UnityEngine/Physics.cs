@@ -153,6 +153,8 @@ namespace UnityEngine {
 		const float SuspensionDistance = 0.3f;
 		float m_Radius = 0.5f;
 		float m_MotorTorque, m_BrakeTorque, m_SteerAngle;
+		// The tyre's slip as physics would report it; the host sets it (Host.SetWheelSlip).
+		internal float forwardSlip, sidewaysSlip;
 		JointSpring m_Spring = new JointSpring { spring = 35000f, damper = 4500f };
 		WheelFrictionCurve m_Forward = new WheelFrictionCurve { stiffness = 1f };
 		WheelFrictionCurve m_Sideways = new WheelFrictionCurve { stiffness = 1f };
@@ -175,7 +177,7 @@ namespace UnityEngine {
 			quat = transform.rotation * Quaternion.AngleAxis(m_SteerAngle, Vector3.up);
 		}
 
-		// True when a non-trigger collider of another body lies within the wheel's reach below it.
+		// True when a non-trigger collider of another body lies within the wheel's reach below it; the slip is the host's.
 		public bool GetGroundHit(out WheelHit hit) {
 			hit = default(WheelHit);
 			if (!gameObject.activeInHierarchy || !enabled) return false;
@@ -184,6 +186,8 @@ namespace UnityEngine {
 				return false;
 			hit.collider = ground.collider;
 			hit.point = ground.point;
+			hit.forwardSlip = forwardSlip;
+			hit.sidewaysSlip = sidewaysSlip;
 			return true;
 		}
 	}

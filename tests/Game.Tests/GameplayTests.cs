@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using InControl;
+using UnityEngine;
+using Xunit;
+
+// J3, J4, J5, J7, J17: a round of "peaks" played as a player plays it: driving, shooting, loot, the chase, the streets.
+public class GameplayTests {
+	[Fact]
+	public void DrivingInputSteersDrivesBoostsHandbrakesSkidsAndReportsTheMileage() {
+		PC car = Round();
+		CarControl drive = car.carCtrl;
+		WheelCollider front = drive.axleInfos[0].leftWheel, rear = drive.axleInfos[1].rightWheel;
+		Host.SetKey(KeyCode.W, true);
+		Host.SetKey(KeyCode.LeftShift, true);
+		Host.SetAxis("Horizontal", 1f);
+		Host.Seconds(1);
+
+		Assert.True(drive.boost);
+		Assert.InRange(front.steerAngle, 20f, 30f);
+		Assert.True(rear.motorTorque > front.motorTorque && front.motorTorque > 0f);
+		Assert.Equal(0f, GameManager.Instance.boostMeter, 3);
+		Assert.True(car.transform.position.z > 3f);
+
+		Host.SetKey(KeyCode.Space, true);
+		Host.Step(2);
+		Assert.Equal(120f, rear.brakeTorque, 3);
+		Assert.Equal(0.4f, rear.sidewaysFriction.stiffness, 3);
+		Host.SetWheelSlip(rear, 0f, 0.8f);
+		Host.Step(3);
+		Assert.NotEmpty(Live("SkidMark"));
+
+		Host.SetKey(KeyCode.W, false);
+		InputManager.ActiveDevice = new InputDevice("XBox");
+		InputManager.ActiveDevice.LeftTrigger.SetValue(0.7f);
+		Host.Step(2);
+		Assert.Equal(0.7f, drive.brake);
+
+		float distance = Vector3.Distance(car.transform.position, Vector3.zero);
+		Host.Trigger(Place("Cliff"), car.GetComponent<BoxCollider>());
+		Host.Step(2);
+		Assert.True(GameManager.Instance.gameOver);
+		Assert.InRange(UpgradeManager.Instance.getCurrentMileage(), distance - 1f, distance + 2f);
+		Assert.Equal(UpgradeManager.Instance.getCurrentMileage(), GameManager.Instance.maps["peaks"].mileage);
+		Assert.Empty(Host.Errors);
+	}
+
+	// --- the round: the game started, "peaks" chosen, the loading screen passed with Space ---
+
+	static PC Round() {
+		Play.Fresh();
+		Play.Start("testdrive", prefab => {
+			GameManager manager = prefab.GetComponent<GameManager>();
+			manager.vehicles = new[] { Car() };
+			manager.explosion = new[] { Host.Prefab("Explosion") };
+		});
+		Host.RegisterScene("loading", () => {
+			new GameObject("GamepadManager").AddComponent<GamepadManager>();
+			new GameObject("LevelLoader").AddComponent<LevelLoader>();
+		});
+		Host.RegisterScene("peaks", Peaks);
+		PlayerPrefs.SetString("CurrentLevel", "peaks");
+		MySceneLoader.LoadLevel("loading");
+		Host.Step(8);
+		Host.SetKey(KeyCode.Space, true);
+		Host.Step();
+		Host.SetKey(KeyCode.Space, false);
+		Host.Step(3);
+		return GameManager.Instance.player.GetComponent<PC>();
+	}
+
+	static void Peaks() {
+		new GameObject("Preloader").AddComponent<Preloader>();
+		GameObject ground = Thing("Ground", Vector3.down * 0.5f, new Vector3(2000f, 1f, 2000f), "Ground");
+		ground.layer = 15;
+		Thing("Cliff", new Vector3(0f, 0f, -50f), Vector3.one * 10f).layer = 17;
+		new GameObject("Respawn") { tag = "Respawn" };
+		new GameObject("PlayerSpawn").AddComponent<PlayerSpawn2>();
+		SkidPooler skids = new GameObject("SkidPooler").AddComponent<SkidPooler>();
+		skids.skidMark = Host.Prefab("SkidMark", mark => { mark.AddComponent<MeshFilter>(); mark.AddComponent<MeshRenderer>(); });
+	}
+
+	// A player car: body, two axles of wheels with skid markers, gun, hitpoints, cash receiver.
+	static GameObject Car() {
+		return Host.Prefab("Sedan", car => {
+			car.tag = "Player";
+			car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+			car.AddComponent<AudioSource>();
+			CarControl drive = car.AddComponent<CarControl>();
+			drive.isPlayer = true;
+			drive.maxSteeringAngle = 25f;
+			drive.rb = car.AddComponent<Rigidbody>();
+			drive.skidit = new List<SkidmarkerCS>();
+			drive.brakeLights = drive.reverseLights = new Renderer[0];
+			drive.axleInfos = new List<AxleInfo>();
+			foreach (float z in new[] { 1.3f, -1.3f })
+				drive.axleInfos.Add(new AxleInfo { leftWheel = Wheel(car, drive, new Vector3(-0.8f, 0.35f, z)), rightWheel = Wheel(car, drive, new Vector3(0.8f, 0.35f, z)), motorized = z < 0, steering = z > 0 });
+			GunControl gun = Part(car, "Gun", Vector3.up).AddComponent<GunControl>();
+			gun.isPlayer = true;
+			gun.shooterMeshes = new Renderer[0];
+			Hitpoints hp = car.AddComponent<Hitpoints>();
+			hp.isPlayer = true;
+			hp.parts = new Transform[0];
+			PC pc = car.AddComponent<PC>();
+			pc.carCtrl = drive;
+			pc.gunCtrl = gun;
+			pc.hp = hp;
+			car.AddComponent<MoneyReceiver>();
+		});
+	}
+
+	// A wheel collider with its skid marker, and the wheel mesh two levels below it (CarCrash throws it off).
+	static WheelCollider Wheel(GameObject car, CarControl drive, Vector3 at) {
+		GameObject wheel = Part(car, "Wheel", at);
+		Part(Part(wheel, "Visual", Vector3.zero), "Mesh", Vector3.zero);
+		SkidmarkerCS skid = wheel.AddComponent<SkidmarkerCS>();
+		skid.CorrespondingCollider = wheel.AddComponent<WheelCollider>();
+		skid.skidMat = new Material((Shader)null);
+		skid.carCtrl = drive;
+		return skid.CorrespondingCollider;
+	}
+
+	static GameObject Part(GameObject parent, string name, Vector3 at) {
+		GameObject part = Host.Prefab(name);
+		part.transform.parent = parent.transform;
+		part.transform.localPosition = at;
+		return part;
+	}
+
+	static GameObject Thing(string name, Vector3 at, Vector3 size, string tag = "Untagged") {
+		GameObject thing = new GameObject(name) { tag = tag };
+		thing.transform.position = at;
+		thing.AddComponent<BoxCollider>().size = size;
+		return thing;
+	}
+
+	static Collider Place(string name) { return GameObject.Find(name).GetComponent<Collider>(); }
+
+	// The live objects made from the prefab of that name.
+	static GameObject[] Live(string prefab) { return Play.All<GameObject>().Where(go => go.name == prefab + "(Clone)").ToArray(); }
+}
