@@ -358,10 +358,10 @@ namespace UnityEngine {
 			try {
 				copy = CloneTree(source, null, map);
 				copy.m_Name = source.m_Name + "(Clone)";
-				if (position.HasValue) copy.transform.position = position.Value;
-				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 				foreach (KeyValuePair<Object, Object> pair in map)
 					if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
+				if (position.HasValue) copy.transform.position = position.Value;
+				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			} finally {
 				Resume();
 			}

@@ -46,6 +46,28 @@ public class GameplayTests {
 		Assert.Empty(Host.Errors);
 	}
 
+	[Fact]
+	public void MouseFireShootsATargetDeadIntoCashAndARamBreaksACrate() {
+		PC car = Round();
+		Hitpoints van = GameObject.Find("Van").GetComponent<Hitpoints>();
+		GameObject crate = GameObject.Find("Crate");
+		Host.SetMousePosition(new Vector3(640f, 360f, 0f));
+		Host.SetMouseButton(0, true);
+		Host.Seconds(0.2f);
+		Assert.Equal(1, van.hp);
+		Assert.Single(Live("Hit"));
+
+		Host.Seconds(0.5f);
+		Assert.False(van.gameObject.activeSelf);
+		Assert.Single(Live("Blast"));
+		Assert.Equal(5, Live("Cash").Count(cash => cash.activeSelf));
+
+		Host.Collide(crate.GetComponent<Collider>(), car.GetComponent<BoxCollider>(), Vector3.right * 15f);
+		Assert.False(crate.activeSelf);
+		Assert.Equal(2, Live("Blast").Length);
+		Assert.Empty(Host.Errors);
+	}
+
 	// --- the round: the game started, "peaks" chosen, the loading screen passed with Space ---
 
 	static PC Round() {
@@ -53,7 +75,9 @@ public class GameplayTests {
 		Play.Start("testdrive", prefab => {
 			GameManager manager = prefab.GetComponent<GameManager>();
 			manager.vehicles = new[] { Car() };
-			manager.explosion = new[] { Host.Prefab("Explosion") };
+			manager.explosion = new[] { Host.Prefab("Hit"), Host.Prefab("Hit"), Host.Prefab("Blast") };
+			manager.mediumFire = Host.Prefab("Fire");
+			manager.playerBullets = new[] { Host.Prefab("Bullet", bullet => bullet.AddComponent<ExplosionDamage>()) };
 		});
 		Host.RegisterScene("loading", () => {
 			new GameObject("GamepadManager").AddComponent<GamepadManager>();
@@ -77,6 +101,25 @@ public class GameplayTests {
 		Thing("Cliff", new Vector3(0f, 0f, -50f), Vector3.one * 10f).layer = 17;
 		new GameObject("Respawn") { tag = "Respawn" };
 		new GameObject("PlayerSpawn").AddComponent<PlayerSpawn2>();
+		GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(8f, 50f, 0f);
+		camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		GameObject van = Thing("Van", new Vector3(8f, 2f, 0f), new Vector3(2f, 4f, 2f));
+		van.layer = 12;
+		Hitpoints hp = van.AddComponent<Hitpoints>();
+		hp.hp = 2;
+		hp.giveMoney = true;
+		hp.parts = new Transform[0];
+		Breakable crate = Thing("Crate", new Vector3(-4f, 0.5f, 0f), Vector3.one).AddComponent<Breakable>();
+		crate.hitpoints = 1;
+		crate.explosive = Breakable.ExplosionType.fiery;
+		crate.mySize = Breakable.Size.large;
+		new GameObject("ScorePooler").AddComponent<ScorePooler>().pooledObject = Host.Prefab("Cash", cash => {
+			cash.AddComponent<BoxCollider>();
+			cash.AddComponent<Rigidbody>();
+			cash.AddComponent<CollectableValue>().value = 30;
+		});
 		SkidPooler skids = new GameObject("SkidPooler").AddComponent<SkidPooler>();
 		skids.skidMark = Host.Prefab("SkidMark", mark => { mark.AddComponent<MeshFilter>(); mark.AddComponent<MeshRenderer>(); });
 	}
@@ -103,6 +146,7 @@ public class GameplayTests {
 			hp.isPlayer = true;
 			hp.parts = new Transform[0];
 			PC pc = car.AddComponent<PC>();
+			pc.crosshairPrefab = Host.Prefab("Crosshair");
 			pc.carCtrl = drive;
 			pc.gunCtrl = gun;
 			pc.hp = hp;
