@@ -43,7 +43,7 @@ public class GameplayTests {
 		Assert.True(GameManager.Instance.gameOver);
 		Assert.InRange(UpgradeManager.Instance.getCurrentMileage(), distance - 1f, distance + 2f);
 		Assert.Equal(UpgradeManager.Instance.getCurrentMileage(), GameManager.Instance.maps["peaks"].mileage);
-		Assert.Empty(Host.Errors);
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 	}
 
 	[Fact]
@@ -65,7 +65,29 @@ public class GameplayTests {
 		Host.Collide(crate.GetComponent<Collider>(), car.GetComponent<BoxCollider>(), Vector3.right * 15f);
 		Assert.False(crate.activeSelf);
 		Assert.Equal(2, Live("Blast").Length);
-		Assert.Empty(Host.Errors);
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+	}
+
+	[Fact]
+	public void RammedCashTruckScattersLootThatIsCountedShownAlertsCopsAndLeaksInTheChase() {
+		PC car = Round();
+		Collider body = car.GetComponent<BoxCollider>();
+		Host.Seconds(1f);
+		Host.Collide(Place("Truck"), body, Vector3.back * 40f);
+		Host.Seconds(1.5f);
+		CollectableValue[] loot = Play.All<CollectableValue>();
+		Assert.Equal(4, loot.Length);
+
+		foreach (CollectableValue cash in loot) Host.Collide(cash.GetComponent<Collider>(), body, Vector3.zero);
+		int sum = loot.Sum(cash => cash.value);
+		Assert.Equal(sum, GameManager.Instance.currentMoney);
+		Assert.Equal(loot.Select(cash => "$" + cash.value), Play.All<ShowText>().Select(text => text.myText.text));
+		Assert.Equal(GameManager.GamePhase.Chase, GameManager.Instance.currentPhase);
+		Assert.Empty(Play.All<CollectableValue>());
+
+		Host.Seconds(2f);
+		Assert.Equal(sum - 2, GameManager.Instance.currentMoney);
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 	}
 
 	// --- the round: the game started, "peaks" chosen, the loading screen passed with Space ---
@@ -79,6 +101,8 @@ public class GameplayTests {
 			manager.mediumFire = Host.Prefab("Fire");
 			manager.playerBullets = new[] { Host.Prefab("Bullet", bullet => bullet.AddComponent<ExplosionDamage>()) };
 		});
+		// The sound manager's prefab holds the chase music, which the start scenes leave out.
+		SoundManager.Instance.musicTrack = new[] { new AudioClip() };
 		Host.RegisterScene("loading", () => {
 			new GameObject("GamepadManager").AddComponent<GamepadManager>();
 			new GameObject("LevelLoader").AddComponent<LevelLoader>();
@@ -111,6 +135,15 @@ public class GameplayTests {
 		hp.hp = 2;
 		hp.giveMoney = true;
 		hp.parts = new Transform[0];
+		GameObject truck = Thing("Truck", new Vector3(-10f, 1f, -10f), new Vector3(2f, 2f, 5f));
+		Hitpoints armor = truck.AddComponent<Hitpoints>();
+		armor.parts = new Transform[0];
+		armor.myMesh = truck.AddComponent<CurrentVisibility>();
+		truck.AddComponent<MeshRenderer>();
+		armor.deadReplacement = Host.Prefab("Wreck", wreck => wreck.AddComponent<MoneyExplosion>().value = 4);
+		armor.deadReplacement.GetComponent<MoneyExplosion>().alertCops = false;
+		GUIPooler texts = new GameObject("GUIPooler").AddComponent<GUIPooler>();
+		texts.smallText = Host.Prefab("Text", text => text.AddComponent<ShowText>().myText = text.AddComponent<TextMesh>());
 		Breakable crate = Thing("Crate", new Vector3(-4f, 0.5f, 0f), Vector3.one).AddComponent<Breakable>();
 		crate.hitpoints = 1;
 		crate.explosive = Breakable.ExplosionType.fiery;
@@ -151,6 +184,7 @@ public class GameplayTests {
 			pc.gunCtrl = gun;
 			pc.hp = hp;
 			car.AddComponent<MoneyReceiver>();
+			car.AddComponent<LoseMoney>().seteliPartikkeli = Host.Prefab("Banknotes", notes => notes.AddComponent<ParticleSystem>());
 		});
 	}
 
