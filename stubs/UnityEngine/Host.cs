@@ -14,6 +14,7 @@ namespace UnityEngine {
 			Engine.activeSceneIndex = -1;
 			Time.Reset();
 			Input.Reset();
+			InControl.InputManager.ActiveDevice = null;
 			PlayerPrefs.DeleteAll();
 			GUI.clicks.Clear();
 			GUI.lastLabels.Clear();

@@ -90,6 +90,44 @@ public class GameplayTests {
 		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 	}
 
+	[Fact]
+	public void RammedCopStartsAChaseThatGunnersSirensSpawnsAndTheHelicopterJoin() {
+		PC car = Round();
+		Transform heli = GameObject.Find("Helicopter").transform, blue = GameObject.Find("Blue").transform;
+		GunControl gunner = GameObject.Find("Gunner").GetComponent<Shooting>().gunCtrl;
+		Host.Seconds(5.5f);
+		WalkerCop cop = Play.All<WalkerCop>().Single();
+		Assert.InRange(cop.transform.position.z, 20f, 29.9f);
+		Assert.True(GameObject.Find("NearSpawnpoint").GetComponent<ChaseSpawnpoint>().ready);
+		Assert.InRange(GameObject.Find("FarSpawnpoint").transform.position.magnitude, 0f, 30f);
+		Assert.Equal(0f, gunner.aimX);
+		Assert.Equal(Vector3.one, blue.localScale);
+
+		Host.Seconds(2f);
+		Assert.InRange(cop.transform.position.z, 0f, 2.1f);
+		Host.Collide(cop.GetComponent<Collider>(), car.GetComponent<BoxCollider>(), Vector3.back * 5f);
+		Host.Step(2);
+		Assert.Equal(GameManager.GamePhase.Chase, GameManager.Instance.currentPhase);
+		Assert.Single(Live("Ragdoll"));
+		Assert.Equal(1f, gunner.aimX);
+		Assert.InRange(gunner.relativePos.z, 0.99f, 1f);
+		Assert.NotEqual(Vector3.one, blue.localScale);
+		Assert.Equal(new Vector3(0f, 20f, -30f), heli.position);
+
+		Host.Seconds(12f);
+		Assert.True(GameManager.Instance.helicopters);
+		Assert.InRange(Vector3.Distance(heli.position, car.transform.position), 5f, 15f);
+		Assert.NotEmpty(Live("HeliBullet"));
+		Missile missile = Play.All<Missile>().Last();
+		Assert.True(missile.rb.useGravity);
+		Host.Seconds(0.4f);
+		Assert.False(missile.rb.useGravity);
+		Assert.Equal(20f, missile.mySmoke.GetEmissionRate());
+		Host.Seconds(2f);
+		Assert.True(missile.rb.velocity.magnitude > 20f && missile.transform.forward.y < -0.1f);
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+	}
+
 	// --- the round: the game started, "peaks" chosen, the loading screen passed with Space ---
 
 	static PC Round() {
@@ -100,6 +138,7 @@ public class GameplayTests {
 			manager.explosion = new[] { Host.Prefab("Hit"), Host.Prefab("Hit"), Host.Prefab("Blast") };
 			manager.mediumFire = Host.Prefab("Fire");
 			manager.playerBullets = new[] { Host.Prefab("Bullet", bullet => bullet.AddComponent<ExplosionDamage>()) };
+			manager.helicopterBullets = new[] { Host.Prefab("HeliBullet") };
 		});
 		// The sound manager's prefab holds the chase music, which the start scenes leave out.
 		SoundManager.Instance.musicTrack = new[] { new AudioClip() };
@@ -153,6 +192,49 @@ public class GameplayTests {
 			cash.AddComponent<Rigidbody>();
 			cash.AddComponent<CollectableValue>().value = 30;
 		});
+		spawnerJS spawner = new GameObject("CopSpawner").AddComponent<spawnerJS>();
+		spawner.spawnpoint = new[] { Thing("SpawnA", new Vector3(0f, 0f, 30f), Vector3.one).transform, Thing("SpawnB", new Vector3(0f, 0f, -80f), Vector3.one).transform };
+		spawner.enemy = Host.Prefab("Cop", cop => {
+			cop.tag = "Enemy";
+			cop.AddComponent<CapsuleCollider>();
+			cop.AddComponent<Rigidbody>();
+			cop.AddComponent<UnityEngine.AI.NavMeshAgent>();
+			cop.AddComponent<Animation>();
+			cop.AddComponent<MeshRenderer>();
+			WalkerCop walker = cop.AddComponent<WalkerCop>();
+			walker.currentVisibility = cop.AddComponent<CurrentVisibility>();
+			walker.ragdoll = Host.Prefab("Ragdoll");
+		});
+		foreach (float z in new[] { -60f, -500f }) {
+			GameObject point = new GameObject(z > -100f ? "NearSpawnpoint" : "FarSpawnpoint");
+			point.transform.position = new Vector3(0f, 0f, z);
+			point.AddComponent<ChaseSpawnpoint>().currVis = point.AddComponent<CurrentVisibility>();
+		}
+		Shooting gunner = new GameObject("Gunner").AddComponent<Shooting>();
+		gunner.transform.position = new Vector3(0f, 0f, -6f);
+		gunner.sleeping = true;
+		gunner.gunCtrl = Gun(gunner.gameObject);
+		copLight siren = new GameObject("Siren").AddComponent<copLight>();
+		siren.blue = new GameObject("Blue");
+		siren.red = new GameObject("Red");
+		siren.blue.AddComponent<MeshRenderer>();
+		siren.red.AddComponent<MeshRenderer>();
+		Helicopter heli = new GameObject("Helicopter").AddComponent<Helicopter>();
+		heli.transform.position = new Vector3(0f, 20f, -30f);
+		heli.gunCtrl = Gun(heli.gameObject);
+		heli.gunCtrl.helicopter = heli.gunCtrl.manualFireRate = true;
+		heli.gunCtrl.shootDistance = 20f;
+		heli.missileWave = 1;
+		heli.shootDist = 15f;
+		heli.missile = Host.Prefab("Missile", missile => {
+			missile.AddComponent<CapsuleCollider>();
+			Missile rocket = missile.AddComponent<Missile>();
+			rocket.rb = missile.AddComponent<Rigidbody>();
+			rocket.speed = 30f;
+			rocket.homing = true;
+			rocket.mySmoke = Part(missile, "Smoke", Vector3.zero).AddComponent<ParticleSystem>();
+			rocket.deathPrefab = Host.Prefab("MissileBlast");
+		});
 		SkidPooler skids = new GameObject("SkidPooler").AddComponent<SkidPooler>();
 		skids.skidMark = Host.Prefab("SkidMark", mark => { mark.AddComponent<MeshFilter>(); mark.AddComponent<MeshRenderer>(); });
 	}
@@ -197,6 +279,15 @@ public class GameplayTests {
 		skid.skidMat = new Material((Shader)null);
 		skid.carCtrl = drive;
 		return skid.CorrespondingCollider;
+	}
+
+	static GunControl Gun(GameObject holder) {
+		GameObject gun = new GameObject("Gun");
+		gun.transform.parent = holder.transform;
+		gun.transform.localPosition = Vector3.zero;
+		GunControl control = gun.AddComponent<GunControl>();
+		control.shooterMeshes = new Renderer[0];
+		return control;
 	}
 
 	static GameObject Part(GameObject parent, string name, Vector3 at) {
