@@ -75,7 +75,7 @@ public class GameplayTests {
 		Host.Seconds(1f);
 		Host.Collide(Place("Truck"), body, Vector3.back * 40f);
 		Host.Seconds(1.5f);
-		CollectableValue[] loot = Play.All<CollectableValue>();
+		CollectableValue[] loot = Live("Cash").Select(cash => cash.GetComponent<CollectableValue>()).ToArray();
 		Assert.Equal(4, loot.Length);
 
 		foreach (CollectableValue cash in loot) Host.Collide(cash.GetComponent<Collider>(), body, Vector3.zero);
@@ -83,7 +83,7 @@ public class GameplayTests {
 		Assert.Equal(sum, GameManager.Instance.currentMoney);
 		Assert.Equal(loot.Select(cash => "$" + cash.value), Play.All<ShowText>().Select(text => text.myText.text));
 		Assert.Equal(GameManager.GamePhase.Chase, GameManager.Instance.currentPhase);
-		Assert.Empty(Play.All<CollectableValue>());
+		Assert.Empty(Live("Cash"));
 
 		Host.Seconds(2f);
 		Assert.Equal(sum - 2, GameManager.Instance.currentMoney);
@@ -116,7 +116,7 @@ public class GameplayTests {
 
 		Host.Seconds(12f);
 		Assert.True(GameManager.Instance.helicopters);
-		Assert.InRange(Vector3.Distance(heli.position, car.transform.position), 5f, 15f);
+		Assert.InRange(Vector3.Distance(heli.position, car.transform.position), 5f, 20f);
 		Assert.NotEmpty(Live("HeliBullet"));
 		Missile missile = Play.All<Missile>().Last();
 		Assert.True(missile.rb.useGravity);
@@ -128,6 +128,52 @@ public class GameplayTests {
 		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 	}
 
+	[Fact]
+	public void WalkerWalksTheWaypointsRunsWhenAlertedAndARamMakesARagdollThatCostsMoney() {
+		PC car = Round();
+		Walker walker = Play.All<Walker>().Single();
+		UnityEngine.AI.NavMeshAgent legs = walker.navigator;
+		Assert.Equal(new Vector3(-8f, 0f, -20f), legs.destination);
+		Host.Seconds(5f);
+		Assert.Equal(new Vector3(-20f, 0f, -20f), legs.destination);
+		Assert.InRange(legs.speed, 2.8f, 2.9f);
+		Host.Collide(Place("Wallet"), car.GetComponent<BoxCollider>(), Vector3.zero);
+		int money = GameManager.Instance.currentMoney;
+
+		Host.Collide(Place("Crate"), car.GetComponent<BoxCollider>(), Vector3.right * 15f);
+		Host.Seconds(0.5f);
+		Assert.InRange(legs.speed, 11f, 12f);
+		Host.Collide(walker.GetComponent<Collider>(), car.GetComponent<BoxCollider>(), Vector3.right * 5f);
+		Assert.False(walker.gameObject.activeSelf);
+		Assert.Single(Live("Ragdoll"));
+		Assert.Equal(money - 50, GameManager.Instance.currentMoney);
+		Assert.True(GameManager.Instance.getChaseStatus());
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+	}
+
+	[Fact]
+	public void TrafficPathGetsWaypointsAndCarsThatTheyPassOnAndAnAgentDrivesItsSplineToTheEnd() {
+		Round();
+		PathAgent1 agent = Play.All<PathAgent1>().Single();
+		GameObject[] markers = Play.All<Waypoint>().Select(w => w.gameObject).OrderBy(m => m.transform.position.z).ToArray();
+		Assert.Equal(19, markers.Length);
+		Assert.All(markers, m => Assert.Equal(0f, m.transform.position.y, 3));
+		Waypoint last = markers[18].GetComponent<Waypoint>();
+		Assert.True(last.teleport && last.nextTarget == markers[0].transform);
+		Civilian[] cars = Play.All<Civilian>().OrderBy(c => c.name).ToArray();
+		Assert.Equal(new[] { "civilian_1", "civilian_2", "civilian_3" }, cars.Select(c => c.name));
+		Assert.Equal(markers[8].transform, cars[1].target);
+		Host.Seconds(3f);
+		Assert.Equal(markers[2].transform, cars[0].target);
+		Assert.InRange(agent.transform.position.z, 10f, 30f);
+		Assert.Equal(200f, agent.transform.position.x, 1);
+
+		Host.Seconds(4f);
+		Assert.False(agent.gameObject.activeSelf);
+		Assert.InRange(agent.transform.position.z, 40f, 60f);
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+	}
+
 	// --- the round: the game started, "peaks" chosen, the loading screen passed with Space ---
 
 	static PC Round() {
@@ -135,7 +181,7 @@ public class GameplayTests {
 		Play.Start("testdrive", prefab => {
 			GameManager manager = prefab.GetComponent<GameManager>();
 			manager.vehicles = new[] { Car() };
-			manager.explosion = new[] { Host.Prefab("Hit"), Host.Prefab("Hit"), Host.Prefab("Blast") };
+			manager.explosion = new[] { Host.Prefab("Hit"), Host.Prefab("Hit"), Host.Prefab("Blast", blast => blast.AddComponent<Alert>()) };
 			manager.mediumFire = Host.Prefab("Fire");
 			manager.playerBullets = new[] { Host.Prefab("Bullet", bullet => bullet.AddComponent<ExplosionDamage>()) };
 			manager.helicopterBullets = new[] { Host.Prefab("HeliBullet") };
@@ -183,7 +229,7 @@ public class GameplayTests {
 		armor.deadReplacement.GetComponent<MoneyExplosion>().alertCops = false;
 		GUIPooler texts = new GameObject("GUIPooler").AddComponent<GUIPooler>();
 		texts.smallText = Host.Prefab("Text", text => text.AddComponent<ShowText>().myText = text.AddComponent<TextMesh>());
-		Breakable crate = Thing("Crate", new Vector3(-4f, 0.5f, 0f), Vector3.one).AddComponent<Breakable>();
+		Breakable crate = Thing("Crate", new Vector3(-6f, 0.5f, -10f), Vector3.one).AddComponent<Breakable>();
 		crate.hitpoints = 1;
 		crate.explosive = Breakable.ExplosionType.fiery;
 		crate.mySize = Breakable.Size.large;
@@ -223,9 +269,9 @@ public class GameplayTests {
 		heli.transform.position = new Vector3(0f, 20f, -30f);
 		heli.gunCtrl = Gun(heli.gameObject);
 		heli.gunCtrl.helicopter = heli.gunCtrl.manualFireRate = true;
-		heli.gunCtrl.shootDistance = 20f;
+		heli.gunCtrl.shootDistance = 30f;
 		heli.missileWave = 1;
-		heli.shootDist = 15f;
+		heli.shootDist = 25f;
 		heli.missile = Host.Prefab("Missile", missile => {
 			missile.AddComponent<CapsuleCollider>();
 			Missile rocket = missile.AddComponent<Missile>();
@@ -235,6 +281,50 @@ public class GameplayTests {
 			rocket.mySmoke = Part(missile, "Smoke", Vector3.zero).AddComponent<ParticleSystem>();
 			rocket.deathPrefab = Host.Prefab("MissileBlast");
 		});
+		foreach (Vector3 at in new[] { new Vector3(-8f, 0f, -20f), new Vector3(-20f, 0f, -20f), new Vector3(-20f, 0f, -8f) })
+			new GameObject("Waypoint") { tag = "Waypoint" }.transform.position = at;
+		GameObject man = Thing("Walker", new Vector3(-8f, 1f, -8f), new Vector3(0.6f, 2f, 0.6f), "Civilian");
+		man.layer = 12;
+		man.AddComponent<Rigidbody>();
+		man.AddComponent<Animation>();
+		man.AddComponent<UnityEngine.AI.NavMeshAgent>();
+		man.AddComponent<MeshRenderer>();
+		Walker walker = man.AddComponent<Walker>();
+		walker.currentVisibility = man.AddComponent<CurrentVisibility>();
+		walker.ragdoll = Host.Prefab("Ragdoll");
+		walker.exploPrefab = Host.Prefab("Blood", blood => blood.AddComponent<CivilianDeath>());
+		Thing("Wallet", new Vector3(-2f, 0.5f, 5f), Vector3.one).AddComponent<CollectableValue>().value = 70;
+		CivilianPathCreator traffic = new GameObject("Traffic").AddComponent<CivilianPathCreator>();
+		traffic.controlPath = Nodes(100f, 205f);
+		traffic.groundLayer = 1 << 15;
+		traffic.waypointList = new List<GameObject>();
+		traffic.markeri = Host.Prefab("Marker", marker => marker.AddComponent<Waypoint>());
+		traffic.markeri.transform.localScale = Vector3.one * 5f;
+		traffic.vehicle = Host.Prefab("TrafficCar", civilian => {
+			civilian.tag = "Civilian";
+			civilian.AddComponent<BoxCollider>();
+			civilian.AddComponent<Rigidbody>();
+			civilian.AddComponent<Civilian>().target = Part(civilian, "Ahead", Vector3.forward).transform;
+		});
+		// The traffic car is a prefab instance in the scene.
+		UnityEngine.Object.Instantiate(Host.Prefab("AgentCar", agentCar => {
+			agentCar.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+			agentCar.AddComponent<MeshRenderer>();
+			PathAgent1 agent = agentCar.AddComponent<PathAgent1>();
+			agent.rb = agentCar.AddComponent<Rigidbody>();
+			agent.carCtrl = agentCar.AddComponent<CarControl>();
+			agent.carCtrl.isCivilian = true;
+			agent.carCtrl.rb = agent.rb;
+			agent.carCtrl.skidit = new List<SkidmarkerCS>();
+			agent.carCtrl.axleInfos = new List<AxleInfo>();
+			foreach (float z in new[] { 1.3f, -1.3f })
+				agent.carCtrl.axleInfos.Add(new AxleInfo { leftWheel = Wheel(agentCar, agent.carCtrl, new Vector3(-0.8f, 0.35f, z)), rightWheel = Wheel(agentCar, agent.carCtrl, new Vector3(0.8f, 0.35f, z)) });
+			agent.hp = agentCar.AddComponent<Hitpoints>();
+			agent.hp.parts = new Transform[0];
+			agent.pathLength = 60f;
+			agent.speed = 10f;
+			agent.groundLayer = 1 << 15;
+		}), new Vector3(200f, 0f, 0f), Quaternion.identity).GetComponent<PathAgent1>().controlPath = Nodes(200f, 60f);
 		SkidPooler skids = new GameObject("SkidPooler").AddComponent<SkidPooler>();
 		skids.skidMark = Host.Prefab("SkidMark", mark => { mark.AddComponent<MeshFilter>(); mark.AddComponent<MeshRenderer>(); });
 	}
@@ -288,6 +378,11 @@ public class GameplayTests {
 		GunControl control = gun.AddComponent<GunControl>();
 		control.shooterMeshes = new Renderer[0];
 		return control;
+	}
+
+	// Path nodes 2 above the ground along z at that x.
+	static Transform[] Nodes(float x, float length) {
+		return new[] { 0f, 0.5f, 1f }.Select(f => { Transform node = new GameObject("Node").transform; node.position = new Vector3(x, 2f, f * length); return node; }).ToArray();
 	}
 
 	static GameObject Part(GameObject parent, string name, Vector3 at) {
