@@ -32,10 +32,14 @@ public class GameplayTests {
 		Assert.NotEmpty(Live("SkidMark"));
 
 		Host.SetKey(KeyCode.W, false);
-		InputManager.ActiveDevice = new InputDevice("XBox");
-		InputManager.ActiveDevice.LeftTrigger.SetValue(0.7f);
+		Host.SetKey(KeyCode.S, true);
 		Host.Step(2);
-		Assert.Equal(0.7f, drive.brake);
+		Assert.Equal(1f, drive.brake);
+		Assert.Equal(0f, drive.accel);
+		InputManager.ActiveDevice = new InputDevice("XBox");
+		InputManager.ActiveDevice.RightTrigger.SetValue(0.7f);
+		Host.Step(2);
+		Assert.Equal(0.7f, drive.accel);
 
 		float distance = Vector3.Distance(car.transform.position, Vector3.zero);
 		Host.Trigger(Place("Cliff"), car.GetComponent<BoxCollider>());
@@ -43,7 +47,7 @@ public class GameplayTests {
 		Assert.True(GameManager.Instance.gameOver);
 		Assert.InRange(UpgradeManager.Instance.getCurrentMileage(), distance - 1f, distance + 2f);
 		Assert.Equal(UpgradeManager.Instance.getCurrentMileage(), GameManager.Instance.maps["peaks"].mileage);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		NoErrors();
 	}
 
 	[Fact]
@@ -65,7 +69,7 @@ public class GameplayTests {
 		Host.Collide(crate.GetComponent<Collider>(), car.GetComponent<BoxCollider>(), Vector3.right * 15f);
 		Assert.False(crate.activeSelf);
 		Assert.Equal(2, Live("Blast").Length);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		NoErrors();
 	}
 
 	[Fact]
@@ -87,7 +91,7 @@ public class GameplayTests {
 
 		Host.Seconds(2f);
 		Assert.Equal(sum - 2, GameManager.Instance.currentMoney);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		NoErrors();
 	}
 
 	[Fact]
@@ -125,7 +129,7 @@ public class GameplayTests {
 		Assert.Equal(20f, missile.mySmoke.GetEmissionRate());
 		Host.Seconds(2f);
 		Assert.True(missile.rb.velocity.magnitude > 20f && missile.transform.forward.y < -0.1f);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		NoErrors();
 	}
 
 	[Fact]
@@ -148,7 +152,7 @@ public class GameplayTests {
 		Assert.Single(Live("Ragdoll"));
 		Assert.Equal(money - 50, GameManager.Instance.currentMoney);
 		Assert.True(GameManager.Instance.getChaseStatus());
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		NoErrors();
 	}
 
 	[Fact]
@@ -171,7 +175,7 @@ public class GameplayTests {
 		Host.Seconds(4f);
 		Assert.False(agent.gameObject.activeSelf);
 		Assert.InRange(agent.transform.position.z, 40f, 60f);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		NoErrors();
 	}
 
 	// --- the round: the game started, "peaks" chosen, the loading screen passed with Space ---
@@ -210,6 +214,15 @@ public class GameplayTests {
 		Thing("Cliff", new Vector3(0f, 0f, -50f), Vector3.one * 10f).layer = 17;
 		new GameObject("Respawn") { tag = "Respawn" };
 		new GameObject("PlayerSpawn").AddComponent<PlayerSpawn2>();
+		SkidPooler skids = new GameObject("SkidPooler").AddComponent<SkidPooler>();
+		skids.skidMark = Host.Prefab("SkidMark", mark => { mark.AddComponent<MeshFilter>(); mark.AddComponent<MeshRenderer>(); });
+		Targets();
+		Police();
+		Streets();
+	}
+
+	// The mouse camera over a van to shoot, a cash truck to ram, a crate, the cash and text pools.
+	static void Targets() {
 		GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
 		camera.AddComponent<Camera>();
 		camera.transform.position = new Vector3(8f, 50f, 0f);
@@ -238,6 +251,10 @@ public class GameplayTests {
 			cash.AddComponent<Rigidbody>();
 			cash.AddComponent<CollectableValue>().value = 30;
 		});
+	}
+
+	// The cops on foot and their spawns, a gunner, a siren and the helicopter.
+	static void Police() {
 		spawnerJS spawner = new GameObject("CopSpawner").AddComponent<spawnerJS>();
 		spawner.spawnpoint = new[] { Thing("SpawnA", new Vector3(0f, 0f, 30f), Vector3.one).transform, Thing("SpawnB", new Vector3(0f, 0f, -80f), Vector3.one).transform };
 		spawner.enemy = Host.Prefab("Cop", cop => {
@@ -281,6 +298,10 @@ public class GameplayTests {
 			rocket.mySmoke = Part(missile, "Smoke", Vector3.zero).AddComponent<ParticleSystem>();
 			rocket.deathPrefab = Host.Prefab("MissileBlast");
 		});
+	}
+
+	// A walker between waypoints, a wallet, a traffic path with its cars, and a car driving a spline.
+	static void Streets() {
 		foreach (Vector3 at in new[] { new Vector3(-8f, 0f, -20f), new Vector3(-20f, 0f, -20f), new Vector3(-20f, 0f, -8f) })
 			new GameObject("Waypoint") { tag = "Waypoint" }.transform.position = at;
 		GameObject man = Thing("Walker", new Vector3(-8f, 1f, -8f), new Vector3(0.6f, 2f, 0.6f), "Civilian");
@@ -325,8 +346,6 @@ public class GameplayTests {
 			agent.speed = 10f;
 			agent.groundLayer = 1 << 15;
 		}), new Vector3(200f, 0f, 0f), Quaternion.identity).GetComponent<PathAgent1>().controlPath = Nodes(200f, 60f);
-		SkidPooler skids = new GameObject("SkidPooler").AddComponent<SkidPooler>();
-		skids.skidMark = Host.Prefab("SkidMark", mark => { mark.AddComponent<MeshFilter>(); mark.AddComponent<MeshRenderer>(); });
 	}
 
 	// A player car: body, two axles of wheels with skid markers, gun, hitpoints, cash receiver.
@@ -400,6 +419,8 @@ public class GameplayTests {
 	}
 
 	static Collider Place(string name) { return GameObject.Find(name).GetComponent<Collider>(); }
+
+	static void NoErrors() { Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors)); }
 
 	// The live objects made from the prefab of that name.
 	static GameObject[] Live(string prefab) { return Play.All<GameObject>().Where(go => go.name == prefab + "(Clone)").ToArray(); }
