@@ -190,8 +190,6 @@ public class GameplayTests {
 			manager.playerBullets = new[] { Host.Prefab("Bullet", bullet => bullet.AddComponent<ExplosionDamage>()) };
 			manager.helicopterBullets = new[] { Host.Prefab("HeliBullet") };
 		});
-		// The sound manager's prefab holds the chase music, which the start scenes leave out.
-		SoundManager.Instance.musicTrack = new[] { new AudioClip() };
 		Host.RegisterScene("loading", () => {
 			new GameObject("GamepadManager").AddComponent<GamepadManager>();
 			new GameObject("LevelLoader").AddComponent<LevelLoader>();
