@@ -13,7 +13,7 @@ namespace InControl {
 
 		public float Value { get; private set; }
 
-		public bool IsPressed { get { return Mathf.Abs(Value) > PressThreshold; } }
+		internal bool IsPressed { get { return Mathf.Abs(Value) > PressThreshold; } }
 
 		// Host-facing. Input changes between frames, so the new value belongs to the next frame.
 		// Several changes before that frame count as one, measured from the last frame's state.

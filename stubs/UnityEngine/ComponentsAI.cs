@@ -10,7 +10,7 @@ namespace UnityEngine.AI {
 		public bool updateRotation { get; set; } = true;
 
 		// The agent's own position while it has nowhere to go.
-		public Vector3 destination {
+		internal Vector3 destination {
 			get { return hasPath ? m_Destination : transform.position; }
 			set { SetDestination(value); }
 		}

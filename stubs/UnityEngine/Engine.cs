@@ -222,7 +222,6 @@ namespace UnityEngine {
 
 		internal static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		internal static string activeScene = "";
-		internal static int activeSceneIndex = -1;
 
 		internal static void LoadSceneNow(string name) {
 			int index = scenes.FindIndex(s => s.Key == name);
@@ -233,7 +232,6 @@ namespace UnityEngine {
 			foreach (GameObject go in LiveObjects())
 				if (go.transform.m_Parent == null && !go.dontDestroy) DestroyNow(go);
 			activeScene = name;
-			activeSceneIndex = index;
 			Suspend();
 			try {
 				scenes[index].Value();

@@ -11,7 +11,6 @@ namespace UnityEngine {
 			Engine.Reset();
 			Engine.scenes.Clear();
 			Engine.activeScene = "";
-			Engine.activeSceneIndex = -1;
 			Time.Reset();
 			Input.Reset();
 			InControl.InputManager.ActiveDevice = null;

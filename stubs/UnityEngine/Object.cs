@@ -12,7 +12,7 @@ namespace UnityEngine {
 			set { if (this is Component c) c.gameObject.m_Name = value; else m_Name = value; }
 		}
 
-		public int GetInstanceID() { return instanceId; }
+		internal int GetInstanceID() { return instanceId; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 

@@ -18,7 +18,7 @@ namespace UnityEngine {
 	public struct LayerMask {
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		internal int value { get { return m_Mask; } set { m_Mask = value; } }
 
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
@@ -292,8 +292,8 @@ namespace UnityEngine {
 
 		public GameObject gameObject { get; }
 		public Transform transform { get { return gameObject.transform; } }
-		public Collider collider { get; }
-		public Rigidbody rigidbody { get; }
+		internal Collider collider { get; }
+		internal Rigidbody rigidbody { get; }
 		public Vector3 relativeVelocity { get; }
 		public ContactPoint[] contacts { get { return (ContactPoint[])m_Contacts.Clone(); } }
 

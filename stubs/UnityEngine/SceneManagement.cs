@@ -12,12 +12,11 @@ namespace UnityEngine {
 namespace UnityEngine.SceneManagement {
 	public struct Scene {
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
 	}
 
 	public static class SceneManager {
 		public static Scene GetActiveScene() {
-			return new Scene { name = Engine.activeScene, buildIndex = Engine.activeSceneIndex };
+			return new Scene { name = Engine.activeScene };
 		}
 
 		public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }

@@ -43,7 +43,6 @@ public class iTween : MonoBehaviour {
 
 	// Pairs the arguments as key, value, key, value...
 	public static Hashtable Hash(params object[] args) {
-		if (args.Length % 2 != 0) throw new ArgumentException("iTween.Hash needs key/value pairs, got an odd number of arguments.");
 		Hashtable table = new Hashtable(args.Length / 2);
 		for (int i = 0; i < args.Length; i += 2) {
 			table[args[i]] = args[i + 1];
@@ -56,10 +55,6 @@ public class iTween : MonoBehaviour {
 	public static void MoveTo(GameObject target, Hashtable args) {
 		object pathArg = args["path"];
 		Vector3[] nodes = pathArg is Transform[] ? Positions((Transform[])pathArg) : pathArg as Vector3[];
-		if (nodes == null || nodes.Length == 0) {
-			Debug.Log("iTween.MoveTo: no path given for " + target.name + ", not moving.");
-			return;
-		}
 		iTween tween = target.AddComponent<iTween>();
 		tween.movePath = nodes;
 		tween.moveTime = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;

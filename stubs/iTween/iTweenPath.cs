@@ -21,8 +21,8 @@ public class iTweenPath : MonoBehaviour {
 	public static Vector3[] GetPath(string name) {
 		for (int i = live.Count - 1; i >= 0; i--) {
 			iTweenPath path = live[i];
-			if (path != null && path.pathName == name) {
-				return path.nodes == null ? new Vector3[0] : path.nodes.ToArray();
+			if (path.pathName == name) {
+				return path.nodes.ToArray();
 			}
 		}
 		Debug.Log("iTweenPath: no path named \"" + name + "\" is in the scene.");

@@ -9,19 +9,19 @@ namespace UnityEngine
 		Vector3 m_Center;
 		Vector3 m_Extents;
 
-		public Bounds(Vector3 center, Vector3 size)
+		internal Bounds(Vector3 center, Vector3 size)
 		{
 			m_Center = center;
 			m_Extents = size * 0.5f;
 		}
 
-		public Vector3 center
+		internal Vector3 center
 		{
 			get => m_Center;
 			set => m_Center = value;
 		}
 
-		public Vector3 size
+		internal Vector3 size
 		{
 			get => m_Extents * 2f;
 			set => m_Extents = value * 0.5f;
@@ -34,13 +34,13 @@ namespace UnityEngine
 			set => m_Extents = value;
 		}
 
-		public Vector3 min
+		internal Vector3 min
 		{
 			get => m_Center - m_Extents;
 			set => SetMinMax(value, max);
 		}
 
-		public Vector3 max
+		internal Vector3 max
 		{
 			get => m_Center + m_Extents;
 			set => SetMinMax(min, value);
