@@ -190,18 +190,7 @@ public class GameplayTests {
 			manager.playerBullets = new[] { Host.Prefab("Bullet", bullet => bullet.AddComponent<ExplosionDamage>()) };
 			manager.helicopterBullets = new[] { Host.Prefab("HeliBullet") };
 		});
-		Host.RegisterScene("loading", () => {
-			new GameObject("GamepadManager").AddComponent<GamepadManager>();
-			new GameObject("LevelLoader").AddComponent<LevelLoader>();
-		});
-		Host.RegisterScene("peaks", Peaks);
-		PlayerPrefs.SetString("CurrentLevel", "peaks");
-		MySceneLoader.LoadLevel("loading");
-		Host.Step(8);
-		Host.SetKey(KeyCode.Space, true);
-		Host.Step();
-		Host.SetKey(KeyCode.Space, false);
-		Host.Step(3);
+		Play.EnterLevel("peaks", Peaks);
 		return GameManager.Instance.player.GetComponent<PC>();
 	}
 

@@ -24,6 +24,23 @@ static class Play {
 		Host.Step(5);
 	}
 
+	// Chooses the level and goes through the loading screen (its LevelLoader and the pad manager that the menus
+	// leave behind), passing it with Space as a player does.
+	public static void EnterLevel(string level, Action build) {
+		Host.RegisterScene("loading", () => {
+			new GameObject("GamepadManager").AddComponent<GamepadManager>();
+			new GameObject("LevelLoader").AddComponent<LevelLoader>();
+		});
+		Host.RegisterScene(level, build);
+		PlayerPrefs.SetString("CurrentLevel", level);
+		MySceneLoader.LoadLevel("loading");
+		Host.Step(8);
+		Host.SetKey(KeyCode.Space, true);
+		Host.Step();
+		Host.SetKey(KeyCode.Space, false);
+		Host.Step(3);
+	}
+
 	// The live (not destroyed, active) components of that type.
 	public static T[] All<T>() where T : UnityEngine.Object { return Engine.FindAll<T>().ToArray(); }
 }

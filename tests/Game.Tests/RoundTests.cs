@@ -124,15 +124,7 @@ public class RoundTests {
 	}
 
 	static PC EnterPeaks() {
-		Host.RegisterScene("loading", Loading);
-		Host.RegisterScene("peaks", Peaks);
-		PlayerPrefs.SetString("CurrentLevel", "peaks");
-		MySceneLoader.LoadLevel("loading");
-		Host.Step(8);
-		Host.SetKey(KeyCode.Space, true);
-		Host.Step();
-		Host.SetKey(KeyCode.Space, false);
-		Host.Step(3);
+		Play.EnterLevel("peaks", Peaks);
 		return GameManager.Instance.player.GetComponent<PC>();
 	}
 
@@ -200,12 +192,6 @@ public class RoundTests {
 		part.transform.parent = car.transform;
 		part.transform.localPosition = at;
 		return part.AddComponent<T>();
-	}
-
-	// The loading screen; the pad manager comes from the menus and stays across scenes.
-	static void Loading() {
-		new GameObject("GamepadManager").AddComponent<GamepadManager>();
-		new GameObject("LevelLoader").AddComponent<LevelLoader>();
 	}
 
 	static void Peaks() {
