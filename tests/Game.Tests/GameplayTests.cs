@@ -335,33 +335,11 @@ public class GameplayTests {
 		}), new Vector3(200f, 0f, 0f), Quaternion.identity).GetComponent<PathAgent1>().controlPath = Nodes(200f, 60f);
 	}
 
-	// A player car: body, two axles of wheels with skid markers, gun, hitpoints, cash receiver.
+	// The player's car, its wheels with skid markers, its crosshair and its money leak in a chase.
 	static GameObject Car() {
-		return Host.Prefab("Sedan", car => {
-			car.tag = "Player";
-			car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
-			car.AddComponent<AudioSource>();
-			CarControl drive = car.AddComponent<CarControl>();
-			drive.isPlayer = true;
-			drive.maxSteeringAngle = 25f;
-			drive.rb = car.AddComponent<Rigidbody>();
-			drive.skidit = new List<SkidmarkerCS>();
-			drive.brakeLights = drive.reverseLights = new Renderer[0];
-			drive.axleInfos = new List<AxleInfo>();
-			foreach (float z in new[] { 1.3f, -1.3f })
-				drive.axleInfos.Add(new AxleInfo { leftWheel = Wheel(car, drive, new Vector3(-0.8f, 0.35f, z)), rightWheel = Wheel(car, drive, new Vector3(0.8f, 0.35f, z)), motorized = z < 0, steering = z > 0 });
-			GunControl gun = Part(car, "Gun", Vector3.up).AddComponent<GunControl>();
-			gun.isPlayer = true;
-			gun.shooterMeshes = new Renderer[0];
-			Hitpoints hp = car.AddComponent<Hitpoints>();
-			hp.isPlayer = true;
-			hp.parts = new Transform[0];
-			PC pc = car.AddComponent<PC>();
-			pc.crosshairPrefab = Host.Prefab("Crosshair");
-			pc.carCtrl = drive;
-			pc.gunCtrl = gun;
-			pc.hp = hp;
-			car.AddComponent<MoneyReceiver>();
+		return Play.PlayerCar("Sedan", Wheel, car => {
+			car.GetComponent<CarControl>().maxSteeringAngle = 25f;
+			car.GetComponent<PC>().crosshairPrefab = Host.Prefab("Crosshair");
 			car.AddComponent<LoseMoney>().seteliPartikkeli = Host.Prefab("Banknotes", notes => notes.AddComponent<ParticleSystem>());
 		});
 	}

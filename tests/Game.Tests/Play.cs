@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -39,6 +40,39 @@ static class Play {
 		Host.Step();
 		Host.SetKey(KeyCode.Space, false);
 		Host.Step(3);
+	}
+
+	// A player car prefab: body, two axles of wheels (made by wheel, at their places), gun, hitpoints and cash
+	// receiver; more adds what a test's car also carries.
+	public static GameObject PlayerCar(string name, Func<GameObject, CarControl, Vector3, WheelCollider> wheel, Action<GameObject> more) {
+		return Host.Prefab(name, car => {
+			car.tag = "Player";
+			car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+			car.AddComponent<AudioSource>();
+			CarControl drive = car.AddComponent<CarControl>();
+			drive.isPlayer = true;
+			drive.rb = car.AddComponent<Rigidbody>();
+			drive.skidit = new List<SkidmarkerCS>();
+			drive.brakeLights = drive.reverseLights = new Renderer[0];
+			drive.axleInfos = new List<AxleInfo>();
+			foreach (float z in new[] { 1.3f, -1.3f })
+				drive.axleInfos.Add(new AxleInfo { leftWheel = wheel(car, drive, new Vector3(-0.8f, 0.35f, z)), rightWheel = wheel(car, drive, new Vector3(0.8f, 0.35f, z)), motorized = z < 0, steering = z > 0 });
+			GameObject gunPart = new GameObject("Gun");
+			gunPart.transform.parent = car.transform;
+			gunPart.transform.localPosition = Vector3.up;
+			GunControl gun = gunPart.AddComponent<GunControl>();
+			gun.isPlayer = true;
+			gun.shooterMeshes = new Renderer[0];
+			Hitpoints hp = car.AddComponent<Hitpoints>();
+			hp.isPlayer = true;
+			hp.parts = new Transform[0];
+			PC pc = car.AddComponent<PC>();
+			pc.carCtrl = drive;
+			pc.gunCtrl = gun;
+			pc.hp = hp;
+			car.AddComponent<MoneyReceiver>();
+			more(car);
+		});
 	}
 
 	// The live (not destroyed, active) components of that type.

@@ -157,32 +157,10 @@ public class RoundTests {
 		});
 	}
 
-	// A player car: body, two axles of wheels, gun, hitpoints, cash receiver and the cops' catch meter.
+	// A player car with the cops' catch meter.
 	static GameObject Car(string name, float topSpeedKMH) {
-		return Host.Prefab(name, car => {
-			car.tag = "Player";
-			car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
-			car.AddComponent<AudioSource>();
-			CarControl drive = car.AddComponent<CarControl>();
-			drive.isPlayer = true;
-			drive.topSpeedKMH = topSpeedKMH;
-			drive.rb = car.AddComponent<Rigidbody>();
-			drive.skidit = new List<SkidmarkerCS>();
-			drive.brakeLights = drive.reverseLights = new Renderer[0];
-			drive.axleInfos = new List<AxleInfo>();
-			foreach (float z in new[] { 1.3f, -1.3f })
-				drive.axleInfos.Add(new AxleInfo { leftWheel = Part<WheelCollider>(car, new Vector3(-0.8f, 0.35f, z)), rightWheel = Part<WheelCollider>(car, new Vector3(0.8f, 0.35f, z)), motorized = z < 0, steering = z > 0 });
-			GunControl gun = Part<GunControl>(car, Vector3.up);
-			gun.isPlayer = true;
-			gun.shooterMeshes = new Renderer[0];
-			Hitpoints hp = car.AddComponent<Hitpoints>();
-			hp.isPlayer = true;
-			hp.parts = new Transform[0];
-			PC pc = car.AddComponent<PC>();
-			pc.carCtrl = drive;
-			pc.gunCtrl = gun;
-			pc.hp = hp;
-			car.AddComponent<MoneyReceiver>();
+		return Play.PlayerCar(name, (car, drive, at) => Part<WheelCollider>(car, at), car => {
+			car.GetComponent<CarControl>().topSpeedKMH = topSpeedKMH;
 			car.AddComponent<PoliceArrest>().arrestSymbol = Host.Prefab("ArrestSymbol");
 		});
 	}
