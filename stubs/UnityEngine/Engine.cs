@@ -164,9 +164,11 @@ namespace UnityEngine {
 			}
 		}
 
+		// Only the components enabled when the pass begins get the message: one switched on during it waits for the
+		// next frame, as in Unity.
 		static void Broadcast(string message) {
-			foreach (Component c in components.ToArray()) {
-				if (!c.started || c.destroyed || !c.enabledCalled) continue;
+			foreach (Component c in components.FindAll(x => x.started && x.enabledCalled)) {
+				if (c.destroyed || !c.enabledCalled) continue;
 				if (!Messages.Has(c.GetType(), message)) continue;
 				Messages.Call(c, message, null, false);
 			}

@@ -6,7 +6,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public static class Host {
-		// Everything is destroyed and the clock, input, prefs and log start anew (for tests).
+		// Everything is destroyed and the clock, input, prefs and log start anew (for tests); the prefs are read again
+		// from the data folder set next.
 		public static void Reset() {
 			Engine.Reset();
 			Engine.scenes.Clear();
@@ -14,7 +15,7 @@ namespace UnityEngine {
 			Time.Reset();
 			Input.Reset();
 			InControl.InputManager.ActiveDevice = null;
-			PlayerPrefs.DeleteAll();
+			PlayerPrefs.Forget();
 			GUI.clicks.Clear();
 			GUI.lastLabels.Clear();
 			Debug.log.Clear();

@@ -1,20 +1,52 @@
-// Stand-in for UnityEngine.PlayerPrefs, Application, Screen, QualitySettings and Cursor: plain values in memory;
-// persistentDataPath is a folder taken from the GAME_DATA_PATH environment variable (or Host.dataPath).
+// Stand-in for UnityEngine.PlayerPrefs, Application, Screen, QualitySettings and Cursor: plain values in memory,
+// the prefs kept in one plain file (PlayerPrefs.json) in persistentDataPath, a folder taken from the GAME_DATA_PATH
+// environment variable (or Host.dataPath).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine {
 	public static class PlayerPrefs {
-		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+		static Dictionary<string, object> prefs;
+		static string folder;
 
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static int GetInt(string key) { return prefs.TryGetValue(key, out object v) && v is int i ? i : 0; }
-		public static string GetString(string key) { return prefs.TryGetValue(key, out object v) && v is string s ? s : ""; }
-		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
-		public static void SetString(string key, string value) { prefs[key] = value; }
-		public static void DeleteAll() { prefs.Clear(); }
+		// Read from the data folder's file at the first use, written at every change: key -> [type, value].
+		static Dictionary<string, object> Prefs {
+			get {
+				if (prefs != null && folder == Application.persistentDataPath) return prefs;
+				folder = Application.persistentDataPath;
+				prefs = new Dictionary<string, object>();
+				string path = Path.Combine(folder, "PlayerPrefs.json");
+				if (File.Exists(path))
+					foreach (KeyValuePair<string, string[]> p in JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(path)))
+						prefs[p.Key] = p.Value[0] == "int" ? int.Parse(p.Value[1], CultureInfo.InvariantCulture)
+							: p.Value[0] == "float" ? float.Parse(p.Value[1], CultureInfo.InvariantCulture) : (object)p.Value[1];
+				return prefs;
+			}
+		}
+
+		static void Set(string key, object value) {
+			Prefs[key] = value;
+			Write();
+		}
+
+		static void Write() {
+			File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs.ToDictionary(p => p.Key,
+				p => new[] { p.Value is int ? "int" : p.Value is float ? "float" : "string", Convert.ToString(p.Value, CultureInfo.InvariantCulture) })));
+		}
+
+		internal static void Forget() { prefs = null; }
+
+		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
+		public static int GetInt(string key) { return Prefs.TryGetValue(key, out object v) && v is int i ? i : 0; }
+		public static string GetString(string key) { return Prefs.TryGetValue(key, out object v) && v is string s ? s : ""; }
+		public static void SetInt(string key, int value) { Set(key, value); }
+		public static void SetFloat(string key, float value) { Set(key, value); }
+		public static void SetString(string key, string value) { Set(key, value); }
+		public static void DeleteAll() { Prefs.Clear(); Write(); }
 		public static void Save() { }
 	}
 

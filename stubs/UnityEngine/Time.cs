@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Time: a fixed frame time of 1/50 s, scaled by timeScale.
+// Stand-in for UnityEngine.Time: a fixed frame time of 1/50 s (1 / captureFramerate when that is set), scaled by
+// timeScale.
 namespace UnityEngine {
 	public static class Time {
 		internal const float frameTime = 0.02f;
@@ -16,7 +17,7 @@ namespace UnityEngine {
 
 		internal static void BeginFrame() {
 			frameCount++;
-			m_DeltaTime = frameTime * timeScale;
+			m_DeltaTime = (captureFramerate > 0 ? 1f / captureFramerate : frameTime) * timeScale;
 			m_Time += m_DeltaTime;
 			m_Unscaled += frameTime;
 		}

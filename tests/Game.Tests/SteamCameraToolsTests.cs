@@ -280,18 +280,20 @@ public class SteamCameraToolsTests {
 		LerpOnSpacebarScript lift = Play.All<LerpOnSpacebarScript>()[0];
 		postVHSPro vhs = tools.GetComponent<postVHSPro>();
 
-		Host.Seconds(1.5f);
+		// videoCapture sets captureFramerate to 25: each frame is 0.04 s of game time.
+		Host.Seconds(0.75f);
+		Assert.Equal(0.04f, Time.deltaTime, 5);
 		Assert.True(Vector3.Distance(new Vector3(10f, 0f, 0f), walker.position) < 0.2f);
 		Assert.Equal(3, Count("Marker(Clone)"));
 		Assert.Equal("\u25AE\u25AE\u25AE\u25AE\u25AE", tools.GetComponent<TextMesh>().text);
 		Assert.Equal(Mathf.PingPong(Time.time, 0.5f), vhs.tapeNoiseAmount);
 		Assert.Equal(vhs.tapeNoiseAmount * 24f, vhs.screenLinesNum);
-		Assert.Equal(75, Directory.GetFiles(Path.Combine(dir, "movie")).Length);
+		Assert.Equal(38, Directory.GetFiles(Path.Combine(dir, "movie")).Length);
 		Assert.True(File.Exists(Path.Combine(dir, "movie", "shot " + Time.frameCount.ToString("D4") + ".png")));
 
 		float low = ball.position.y;
 		pad.RightTrigger.SetValue(1f);
-		Host.Seconds(1.6f);
+		Host.Seconds(0.8f);
 		Assert.Equal(new Vector3(10f, 0f, 10f), walker.position);
 		Assert.Equal(3, Count("Marker(Clone)"));
 		Assert.Equal(10f, lift.currSpeed);
@@ -300,7 +302,7 @@ public class SteamCameraToolsTests {
 		Host.Step();
 		Assert.True(lift.transform.position.y > liftAt);
 		pad.RightTrigger.SetValue(0f);
-		Host.Seconds(1.2f);
+		Host.Seconds(0.6f);
 		Assert.Equal(-10f, lift.currSpeed);
 		Assert.True(ball.position.y < top);
 
