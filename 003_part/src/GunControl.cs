@@ -271,6 +271,15 @@ public class GunControl : MonoBehaviour {
 
 		firing = false;
 
+		// An empty magazine fires nothing and starts one timed Reload.
+		if (magazine <= 0) {
+
+			if (!reloading) StartCoroutine(Reload());
+
+			return;
+
+		}
+
 		// The first shot can fire as soon as Time.time passes fireRate, because lastShot starts at
 		// 0.
 		if(Time.time>fireRate + lastShot)
@@ -346,6 +355,8 @@ public class GunControl : MonoBehaviour {
 				DrawBulletLine(0.03f);
 
 			}
+
+			magazine --;
 
 			lastShot=Time.time;
 

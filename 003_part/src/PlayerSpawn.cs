@@ -13,6 +13,7 @@ public class PlayerSpawn : MonoBehaviour
 
 	void Awake () 
 	{
+		GameManager.Instance.GameStart();
 	}
 
 	void Start()

@@ -137,7 +137,7 @@ public class UpgradeButton : MonoBehaviour {
 	/// The index is range-checked against garageVehicles because the manager's index can exceed the
 	/// built list.
 	/// </summary>
-	void Repaint(){ //update artificial vehicles with paint [probably not working with meshonly anymore]
+	void Repaint(){ //update artificial vehicles with paint, once the current one is shown
 		if(garageVehicles!=null&&UpgradeManager.Instance.getCurrentVehicleIndex()<garageVehicles.Length){
 		carParts = garageVehicles [UpgradeManager.Instance.getCurrentVehicleIndex ()].gameObject.GetComponentsInChildren<Renderer>();
 		myPaint = GameManager.Instance.getTexture (UpgradeManager.Instance.getCurrentVehiclePaint ());
@@ -381,8 +381,8 @@ public class UpgradeButton : MonoBehaviour {
 	private void UpdateVehicleVisuals(){
 		HideAll ();
 		UpgradeManager.Instance.CurrentVehicle (current);
-		Repaint ();
 		UnhideCurrent ();
+		Repaint ();
 	}
 
 	/// <summary>

@@ -209,13 +209,11 @@ public class ChallengeManager : MonoBehaviour {
 	}
 	
 	public float TimeRecord(string levelname) {
-		float time = 0.0f;
-		return time;
+		return GameManager.Instance.getTimeRecord(levelname);
 	}
 	
 	public int ScoreRecord(string levelname) {
-		int score= 0;
-		return score;
+		return GameManager.Instance.getMoneyRecord(levelname);
 	}
 	
 	public void Save() {	

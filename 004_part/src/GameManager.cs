@@ -361,6 +361,8 @@ public class GameManager : MonoBehaviour {
         destruction = 0;
         SetMoneyGoal(1);
         moneyBagsCollected = 0;
+        secretsFound = 0;
+        compassActivated = false;
         MoneyBagCount(FindObjectsOfType<MoneyBag>().Length);
         minMoneyCollected = false;
         currentObstacles = 0;
@@ -492,6 +494,7 @@ public class GameManager : MonoBehaviour {
 
     public void SecretFound() {
         secretsFound += 1;
+        ChallengeManager.Instance.Secret();
     }
     public string getTotalLossString() {
         string rTeksti = "-";
@@ -706,9 +709,9 @@ public class GameManager : MonoBehaviour {
         win = true;
         Debug.Log("player got home");
         currentWave=0;
-        cops = false;
         raiders = false;
         GameOver();
+        cops = false;
     }
 
     // Amount of cop cars
@@ -770,6 +773,11 @@ public class GameManager : MonoBehaviour {
         }
         stashMoney = 0;
         bestTime = 0;
+        maps = null;
+        Maps();
+        MapsUpdate();
+        tutorialDone = false;
+        homerunDone = false;
     }
 
     public void CompassActivated() {

@@ -69,6 +69,14 @@ public class GameplayTests {
 		Host.Collide(crate.GetComponent<Collider>(), car.GetComponent<BoxCollider>(), Vector3.right * 15f);
 		Assert.False(crate.activeSelf);
 		Assert.Equal(2, Live("Blast").Length);
+
+		// Each shot spends a round, 30 at 0.5 s a shot; the empty gun fires nothing until its 2 s reload has refilled it.
+		Host.Seconds(15f);
+		Assert.Equal(0, car.gunCtrl.magazine);
+		Host.Seconds(1f);
+		Assert.Equal(0, GameManager.Instance.currentBullets);
+		Host.Seconds(1f);
+		Assert.InRange(car.gunCtrl.magazine, 28, 29);
 		NoErrors();
 	}
 

@@ -7,10 +7,11 @@ using Xunit;
 
 // J12 menus and options, J13 level select, J14 sound, J16 tutorial, J19 HUD texts.
 public class MenuTests {
-	// J12: a level's HUD pause button and its pause menu, clicked with the mouse and walked with the arrows and Submit.
+	// J12: a level's HUD pause button and its pause menu, clicked with the mouse and walked with the arrows and Submit;
+	// the option chosen is read back by the next start.
 	[Fact]
 	public void PauseMenuPausesChangesSettingsResumesAndQuits() {
-		Play.Fresh();
+		string dir = Play.Fresh();
 		Play.Start();
 		ButtonScriptCS pause = null, quality = null, videoFx = null, resume = null, quit = null;
 		VignetteAndChromaticAberration vignette = null;
@@ -57,6 +58,14 @@ public class MenuTests {
 		Host.Step(3);
 		Assert.Equal("title", SceneManager.GetActiveScene().name);
 		Assert.Empty(Host.Errors);
+
+		Host.Reset();
+		Host.dataPath = dir;
+		Play.Start();
+		Host.RegisterScene("title", () => vignette = FxCamera());
+		MySceneLoader.LoadLevel("title");
+		Host.Step(3);
+		Assert.False(vignette.enabled);
 	}
 
 	// J12: the title's vehicle choice skips the cars not owned; the hard reset deletes the four saves and reloads.
@@ -69,6 +78,7 @@ public class MenuTests {
 		UpgradeManager.Instance.PrepareCarPurchase(2);
 		UpgradeManager.Instance.ConfirmPurchase();
 		ChallengeManager.Instance.Save();
+		GameManager.Instance.setCompleteStatus("tutorial", true);
 		ButtonScriptCS vehicle = null, sfx = null, reset = null;
 		Host.RegisterScene("title", () => {
 			new GameObject("GamepadManager").AddComponent<GamepadManager>();
@@ -99,15 +109,17 @@ public class MenuTests {
 		Assert.Equal("CAR: Sedan", vehicle.myText.text);
 		Assert.Equal(0, GameManager.Instance.getStashMoney());
 		Assert.StartsWith("COMPLETED: 0/10", ChallengeManager.Instance.ListAll());
+		Assert.False(GameManager.Instance.isTutorialDone() || GameManager.Instance.getCompleteStatus("tutorial"));
 		Assert.Empty(Host.Errors);
 	}
 
-	// J13: the level sets step with E, the arrows, the pad's trigger and Q, each writing its level; in the level the
-	// obstacles come and go with the wave and the bags.
+	// J13: the level sets step with E, the arrows, the pad's trigger and Q, each writing its level and showing its
+	// records; in the level the obstacles come and go with the wave and the bags.
 	[Fact]
 	public void LevelSelectStepsThroughLevelsAndObstaclesFollowWaveAndBags() {
 		Play.Fresh();
 		Play.Start();
+		GameManager.Instance.maps["peaks"].RoundEnds(61f, 1, true, 300, 4, 0);
 		Renderer wall = null, gate = null;
 		Host.RegisterScene("title", () => {
 			new GameObject("GamepadManager").AddComponent<GamepadManager>();
@@ -132,6 +144,8 @@ public class MenuTests {
 		Assert.Equal("peaks", PlayerPrefs.GetString("CurrentLevel"));
 		LevelData shown = Assert.Single(Play.All<LevelData>());
 		Assert.Equal("PEAKS", shown.myTitle.text);
+		Assert.Equal("61", shown.timeRecord.text);
+		Assert.Equal("300", shown.scoreRecord.text);
 
 		MySceneLoader.LoadLevel("testdrive");
 		Host.Step(3);

@@ -29,15 +29,14 @@ public class RoundTests {
 		Assert.Empty(Host.Errors);
 	}
 
+	// The kiosk's crew, called off when the bank's boards, is back after its spot's cooldown for a second robbery.
 	[Fact]
 	public void CrewDeliveredToTheHeistGoalPaysAndCountsTheRobbery() {
 		PC car = StartRound();
 
-		Host.Trigger(Place("Bank"), car.GetComponent<BoxCollider>());
-		Host.Seconds(3);
+		int crew = Rob(car, "Bank");
 		GameObject goal = GameObject.Find("HeistGoal");
 		Assert.Equal(new Vector3(0f, 0f, 150f), goal.transform.position);
-		int crew = GameManager.Instance.getCrewCount();
 		Assert.InRange(crew, 2, 5);
 		Reach(car, goal.GetComponent<Collider>());
 
@@ -45,6 +44,30 @@ public class RoundTests {
 		Assert.Equal(1f, GameManager.Instance.moneyMultiplier);
 		Assert.Equal("1/2", GameManager.Instance.strRobberies());
 		Assert.False(GameManager.Instance.playerCarPopulated);
+		Assert.Null(GameObject.Find("Kiosk"));
+
+		Host.Seconds(10);
+		crew += Rob(car, "Kiosk");
+		Assert.Equal(new Vector3(0f, 0f, -1100f), goal.transform.position);
+		Reach(car, goal.GetComponent<Collider>());
+		Assert.Equal(40 * crew, GameManager.Instance.currentMoney);
+		Assert.Equal("2/2", GameManager.Instance.strRobberies());
+		Assert.Empty(Host.Errors);
+	}
+
+	// J9: a level whose truck spawns the player starts its round, and the truck takes the loot home.
+	[Fact]
+	public void TruckSpawnedRoundStartsAndTheTruckTakesTheLootHome() {
+		Play.Fresh();
+		Play.Start("testdrive", Managers);
+		Play.EnterLevel("peaks", () => Peaks(true));
+		PC car = GameManager.Instance.player.GetComponent<PC>();
+		Assert.Equal(GameManager.GamePhase.Freeride, GameManager.Instance.currentPhase);
+
+		int cash = PickUpCash(car);
+		Reach(car, Place("Truck"));
+		Assert.True(GameManager.Instance.win);
+		Assert.Equal(cash, GameManager.Instance.getStashMoney());
 		Assert.Empty(Host.Errors);
 	}
 
@@ -86,21 +109,26 @@ public class RoundTests {
 		Assert.Equal(cash, GameManager.Instance.getStashMoney());
 	}
 
+	// A round with the compass and an 11 s chase wins neither Pathfinder nor QuickRun; the next, quick one without it
+	// wins both.
 	[Fact]
 	public void ResultsButtonRecordsListsAndSavesTheChallengesWon() {
 		string dir = Play.Fresh();
 		PC car = StartRound(false);
-		PickUpCash(car);
-		Reach(car, Place("Safezone"));
-		Reach(car, Place("Home"));
-		Host.Seconds(3);
-
-		Host.SetKey(KeyCode.Return, true);
+		Host.SetKey(KeyCode.E, true);
 		Host.Step();
-		Host.SetKey(KeyCode.Return, false);
+		Host.SetKey(KeyCode.E, false);
+		PickUpCash(car);
+		Host.Seconds(11);
+		EscapeToResults(car);
+		Assert.Equal(new[] { "peaks;No Bullets Shot", "peaks;Untouchable", "peaks;Small Time Crook" }, ChallengeManager.Instance.achievements);
+
+		car = EnterPeaks();
+		PickUpCash(car);
+		EscapeToResults(car);
 
 		Assert.Equal(GameManager.GamePhase.WinResult, GameManager.Instance.currentPhase);
-		string[] won = { "peaks;QuickRun", "peaks;No Bullets Shot", "peaks;Untouchable", "peaks;Pathfinder", "peaks;Small Time Crook" };
+		string[] won = { "peaks;No Bullets Shot", "peaks;Untouchable", "peaks;Small Time Crook", "peaks;QuickRun", "peaks;Pathfinder" };
 		Assert.Equal(won, ChallengeManager.Instance.achievements);
 		ChallengeManager.Instance.QuickRun();
 		Assert.Equal(won, ChallengeManager.Instance.achievements);
@@ -124,7 +152,7 @@ public class RoundTests {
 	}
 
 	static PC EnterPeaks() {
-		Play.EnterLevel("peaks", Peaks);
+		Play.EnterLevel("peaks", () => Peaks(false));
 		return GameManager.Instance.player.GetComponent<PC>();
 	}
 
@@ -135,6 +163,25 @@ public class RoundTests {
 		Host.Step();
 		Assert.True(GameManager.Instance.getChaseStatus());
 		return GameManager.Instance.currentMoney;
+	}
+
+	// The player, on foot beside the named bag's spot, calls its crew, who board; returns the crew's size.
+	static int Rob(PC car, string bag) {
+		car.transform.position = GameObject.Find(bag).transform.position + new Vector3(5f, 0f, -15f);
+		Host.Trigger(Place(bag), car.GetComponent<BoxCollider>());
+		Host.Seconds(3);
+		Assert.True(GameManager.Instance.playerCarPopulated);
+		return GameManager.Instance.getCrewCount();
+	}
+
+	// Safe zone, home, and the results with Return.
+	static void EscapeToResults(PC car) {
+		Reach(car, Place("Safezone"));
+		Reach(car, Place("Home"));
+		Host.Seconds(3);
+		Host.SetKey(KeyCode.Return, true);
+		Host.Step();
+		Host.SetKey(KeyCode.Return, false);
 	}
 
 	// The player drives into a place; physics reports the contact.
@@ -162,6 +209,9 @@ public class RoundTests {
 		return Play.PlayerCar(name, (car, drive, at) => Part<WheelCollider>(car, at), car => {
 			car.GetComponent<CarControl>().topSpeedKMH = topSpeedKMH;
 			car.AddComponent<PoliceArrest>().arrestSymbol = Host.Prefab("ArrestSymbol");
+			CompassHome compass = car.AddComponent<CompassHome>();
+			compass.obuHimaan = Host.Prefab("Arrow");
+			compass.tekstiHimaan = Host.Prefab("Distance", text => text.AddComponent<TextMesh>());
 		});
 	}
 
@@ -172,13 +222,18 @@ public class RoundTests {
 		return part.AddComponent<T>();
 	}
 
-	static void Peaks() {
+	// The level, its player spawned by PlayerSpawn2 at the respawn spot or by the truck.
+	static void Peaks(bool truck) {
 		GameObject ground = Thing("Ground", Vector3.zero, new Vector3(2000f, 1f, 2000f), "Ground");
 		ground.layer = 15;
 		ground.GetComponent<BoxCollider>().center = Vector3.down * 0.5f;
 		Thing("Respawn", new Vector3(5f, 0f, 5f), Vector3.one, "Respawn").GetComponent<Collider>().enabled = false;
 		// The spawn wakes before the bags, which look for the player when they wake.
-		new GameObject("PlayerSpawn").AddComponent<PlayerSpawn2>();
+		if (truck) {
+			PlayerSpawn spawn = Thing("Truck", new Vector3(5f, 0f, 5f), Vector3.one * 6f, "Untagged", true).AddComponent<PlayerSpawn>();
+			spawn.playerVehicles = GameManager.Instance.vehicles;
+			spawn.backOfTruck = spawn.autoPilotTarget = spawn.transform;
+		} else new GameObject("PlayerSpawn").AddComponent<PlayerSpawn2>();
 		GUIPooler texts = new GameObject("GUIPooler").AddComponent<GUIPooler>();
 		texts.smallText = FloatingText();
 		texts.largeText = FloatingText();
@@ -187,12 +242,17 @@ public class RoundTests {
 			man.anim = r.AddComponent<Animation>();
 			man.rb = r.AddComponent<Rigidbody>();
 		});
-		foreach (GameObject bag in new[] { Thing("Bank", new Vector3(0f, 0f, 20f), Vector3.one * 16f, "Untagged", true), Thing("Kiosk", new Vector3(0f, 0f, -600f), Vector3.one * 16f, "Untagged", true) })
+		foreach (GameObject bag in new[] { Thing("Bank", new Vector3(0f, 0f, 20f), Vector3.one * 16f, "Untagged", true), Thing("Kiosk", new Vector3(0f, 0f, -600f), Vector3.one * 16f, "Untagged", true) }) {
+			RobberySpot robbery = new GameObject(bag.name + " spot").AddComponent<RobberySpot>();
+			robbery.cooldown = 10f;
+			bag.transform.parent = robbery.transform;
 			bag.AddComponent<MoneyBag>().robber = robber;
+		}
 		Thing("Main Street", new Vector3(0f, 0f, 150f), Vector3.one, "Finish").AddComponent<MyName>().setManually = true;
+		Thing("Harbour", new Vector3(0f, 0f, -1100f), Vector3.one, "Finish").AddComponent<MyName>().setManually = true;
 		Thing("Cash", new Vector3(0f, 0.5f, -20f), Vector3.one).AddComponent<CollectableValue>().value = 100;
 		GameObject safezone = Thing("Safezone", new Vector3(300f, 0f, 0f), Vector3.one * 40f, "Untagged", true);
-		Transform spot = new GameObject("SafezoneSpot").transform;
+		Transform spot = new GameObject("safeZone").transform;
 		spot.position = safezone.transform.position;
 		safezone.AddComponent<moneySafezone>().startspots = new[] { spot };
 		Thing("Home", new Vector3(330f, 0f, 0f), Vector3.one * 10f, "Untagged", true).AddComponent<moneyHome>();
