@@ -6,8 +6,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public static class Host {
-		// Everything is destroyed and the clock, input, prefs and log start anew (for tests); the prefs are read again
-		// from the data folder set next.
+		// Everything is destroyed and the clock, input and log start anew (for tests); the prefs are those of the data
+		// folder set next, read at their first use.
 		public static void Reset() {
 			Engine.Reset();
 			Engine.scenes.Clear();
@@ -15,7 +15,6 @@ namespace UnityEngine {
 			Time.Reset();
 			Input.Reset();
 			InControl.InputManager.ActiveDevice = null;
-			PlayerPrefs.Forget();
 			GUI.clicks.Clear();
 			GUI.lastLabels.Clear();
 			Debug.log.Clear();

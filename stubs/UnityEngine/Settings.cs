@@ -38,8 +38,6 @@ namespace UnityEngine {
 				p => new[] { p.Value is int ? "int" : p.Value is float ? "float" : "string", Convert.ToString(p.Value, CultureInfo.InvariantCulture) })));
 		}
 
-		internal static void Forget() { prefs = null; }
-
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static int GetInt(string key) { return Prefs.TryGetValue(key, out object v) && v is int i ? i : 0; }
 		public static string GetString(string key) { return Prefs.TryGetValue(key, out object v) && v is string s ? s : ""; }
