@@ -11,11 +11,12 @@ public bool automaattinen,kertaluonti;
 float startWidth=0.5f,endWidth=0.35f;
 
 /// <summary>
-/// Draws a two-point line, alerts civilians near both ends and spawns wood debris at the end point.
+/// Draws a two-point line on a new object named nim, alerts civilians near both ends and spawns wood debris at the
+/// end point.
 /// </summary>
 public Ammus(string nim,Vector3 alkupiste,Vector3 loppupiste){
 Debug.Log(nim);
-LineRenderer linu=gameObject.AddComponent<LineRenderer>();
+LineRenderer linu=new GameObject(nim).AddComponent<LineRenderer>();
 linu.SetVertexCount(2);
 linu.SetWidth(startWidth,endWidth);
 linu.SetPosition(0,alkupiste);

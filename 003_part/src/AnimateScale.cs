@@ -11,9 +11,9 @@ public float fadeSpeed=1;
 public float fadeDelay=2;
 float fadeTime=2;
 
-void Awake(){
+void OnEnable(){
 if(!rendi)rendi=GetComponent<SpriteRenderer>();
-// Fading starts fadeDelay seconds after Awake, e.g. 2 seconds with defaults.
+// Fading starts fadeDelay seconds after each activation, e.g. 2 seconds with defaults.
 fadeTime=Time.time+fadeDelay;
 transform.localScale=Vector3.one*startScale;
 Invoke("Remove",lifespan);
@@ -33,10 +33,11 @@ rendi.color=c;
 }
 
 /// <summary>
-/// Deactivates instead of destroying, and restores startScale for the next activation.
+/// Deactivates instead of destroying, and restores startScale and full alpha for the next activation.
 /// </summary>
 void Remove(){
 gameObject.SetActive(false);
 transform.localScale=Vector3.one*startScale;
+if(rendi){Color c=rendi.color;c.a=1;rendi.color=c;}
 }
 }

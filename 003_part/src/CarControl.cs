@@ -330,14 +330,18 @@ public class CarControl : MonoBehaviour
                 etukitka = Mathf.SmoothDamp(etukitka, 1f, ref refVelo2, 0.7f);
             }
 
-            // Below 0.45 the lowered traction is written into the front forward friction;
-            // otherwise the value only scales motor output.
+            // Below 0.45 the lowered traction is written into the front forward friction; once it
+            // has recovered, normal grip is restored unless the handbrake slide holds the wheels.
             if (etukitka < 0.45f)
             {
                 if ((accel > 0.9f && boost && boostTime > 0.2f) || brake > 0.9f)
                 {
                     LahtoSladitus();
                 }
+            }
+            else if (!steerAmplifier)
+            {
+                Pito();
             }
         }
 
@@ -599,9 +603,9 @@ public class CarControl : MonoBehaviour
                 axleInfo.leftWheel.steerAngle = steering;
                 axleInfo.rightWheel.steerAngle = steering;
             }
-            // Torque is only written while driving forward; braking and reversing are done by
-            // setting velocity in Move. Undriven axles get a small share so they do not hold the
-            // car back.
+            // Torque only drives forward; braking and reversing are done by setting velocity in
+            // Move, so the torque is cleared then. Undriven axles get a small share so they do not
+            // hold the car back.
             if (currentMotor > 0f)
             {
                 if (axleInfo.motorized)
@@ -614,6 +618,11 @@ public class CarControl : MonoBehaviour
                     axleInfo.leftWheel.motorTorque = currentMotor * 0.05f;
                     axleInfo.rightWheel.motorTorque = currentMotor * 0.05f;
                 }
+            }
+            else
+            {
+                axleInfo.leftWheel.motorTorque = 0f;
+                axleInfo.rightWheel.motorTorque = 0f;
             }
 
             if (isPlayer)
@@ -1120,10 +1129,12 @@ public class CarControl : MonoBehaviour
 
         foreach (WheelCollider wheel in frontwheels)
         {
+            wheel.motorTorque = 0f;
             wheel.brakeTorque = 1000f * maxBrakeForce;
         }
         foreach (WheelCollider wheel in rearwheels)
         {
+            wheel.motorTorque = 0f;
             wheel.brakeTorque = 1300f * maxBrakeForce;
         }
 

@@ -184,7 +184,7 @@ public class Follower : MonoBehaviour {
 		
 		
 
-		Initialize();
+		if (targetRB != null) Initialize();
 	}
 	
 	void CheckTargetVisibility()
@@ -235,6 +235,7 @@ public class Follower : MonoBehaviour {
 	void Update() 
 	{
 		FindTarget();
+		if (target == null) return;
 
 		defaultAngle = Quaternion.AngleAxis(GameManager.Instance.getCameraAngle(), Vector3.forward);
 

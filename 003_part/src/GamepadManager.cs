@@ -46,11 +46,12 @@ public class GamepadManager : MonoBehaviour
 
 	public float Horizontal()
 	{
-		// The directions only gate this value. An arrow key with the stick at rest returns
-		// LeftStickX, which may be near 0, and a stick at 0.5 returns 0.
+		// A stick past the threshold gives its own value; an arrow key or the d-pad gives a full
+		// step, and a stick at 0.5 returns 0.
 		if (Left() || Right())
 		{
-			return inputDevice.LeftStickX;
+			if (LeftStickX() != 0f) return LeftStickX();
+			return Right() ? 1f : -1f;
 		}
 		else
 		{
@@ -62,7 +63,8 @@ public class GamepadManager : MonoBehaviour
 	{
 		if (Up() || Down())
 		{
-			return inputDevice.LeftStickY;		
+			if (inputDevice != null && Mathf.Abs(inputDevice.LeftStickY) > treshold) return inputDevice.LeftStickY;
+			return Up() ? 1f : -1f;
 		}
 		else
 		{

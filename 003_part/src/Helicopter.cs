@@ -258,6 +258,7 @@ public class Helicopter : MonoBehaviour
         if (target == null)
         {
             Debug.Log("helitarget missing");
+            if (GameObject.FindWithTag("Player") == null) return;
             target = GameObject.FindWithTag("Player").transform;
         }
         dir = target.position + (Vector3.up * height) - this.transform.position;

@@ -613,6 +613,8 @@ public class Hitpoints : MonoBehaviour
             return;
         }
         MyDebug.Log(gameObject.name + " instaKill");
+        // A kill is never held back by the damage cooldown of an earlier hit.
+        lastDamage = -Mathf.Infinity;
         GotHit(100);
     }
     void OnTriggerEnter(Collider other)
@@ -624,7 +626,7 @@ public class Hitpoints : MonoBehaviour
         if (other.gameObject.layer == 17 && !dead)
         {
             Debug.Log(gameObject.name + " death because of " + other.gameObject.name);
-            GotHit(100);
+            InstaKill();
         }
     }
 

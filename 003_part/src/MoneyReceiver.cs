@@ -7,11 +7,13 @@ public class MoneyReceiver : MonoBehaviour {
 		// show text
 		string moneyText = "$" + value;
 		GameObject text = GUIPooler.current.GetSmall();
-		// If the pool has no free text, the money is not counted and cops are not alerted.
-		if (text == null) return;
-		text.transform.position = transform.position + Vector3.up * 5f; // set text a bit above the car
-		text.SetActive(true);
-		text.SendMessage("Show", moneyText);
+		// If the pool has no free text, the money is counted without one.
+		if (text != null)
+		{
+			text.transform.position = transform.position + Vector3.up * 5f; // set text a bit above the car
+			text.SetActive(true);
+			text.SendMessage("Show", moneyText);
+		}
 
 		// add in game manager
 		GameManager.Instance.GotMoney(value);

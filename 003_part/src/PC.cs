@@ -434,10 +434,11 @@ public class PC : MonoBehaviour
 			gunCtrl.aimX = 1;
 			gunCtrl.aimY = 1;
 
-			// This reads crosshair without a null check, so a visible aim needs crosshairPrefab to
-			// be set.
-			Vector3 relPosition = crosshair.transform.position - transform.position;
-			gunCtrl.relativePos = relPosition;
+			// Without a crosshairPrefab there is no aim point, so the gun keeps its last direction.
+			if(crosshair != null) {
+				Vector3 relPosition = crosshair.transform.position - transform.position;
+				gunCtrl.relativePos = relPosition;
+			}
 		}
 		else {
 			gunCtrl.aimX = 0;

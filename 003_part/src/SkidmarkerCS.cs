@@ -154,7 +154,9 @@ public class SkidmarkerCS : MonoBehaviour
 		// No skidding
 		if (newSkid == null)
 			return;
-		Mesh mesh = new Mesh();
+		// The pooled mark's own mesh is refilled, so no mesh is made per mark.
+		Mesh mesh = newSkid.GetComponent<MeshFilter>().mesh;
+		mesh.Clear();
 
 
 		Vector3[] verts = new Vector3[4];
@@ -222,7 +224,6 @@ public class SkidmarkerCS : MonoBehaviour
         uvs[3] = Vector2.one;
         mesh.uv = uvs;
 
-		newSkid.GetComponent<MeshFilter>().mesh.Clear();
 		newSkid.GetComponent<MeshFilter>().mesh = mesh;
 
 		newSkid.SetActive (true);

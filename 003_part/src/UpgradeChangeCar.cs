@@ -10,8 +10,16 @@ public class UpgradeChangeCar : MonoBehaviour { //test script for changing betwe
 	public Transform paikka;
 	private float[] offsets = new float[]{0.07f,-0.016f,-0.051f,0.29f,-0.127f};
 
-	private void Awake() {
-
+	private void Awake() { //construct vehicle models on startup, as the vehicle button does
+		garageVehicles = new GameObject[GameManager.Instance.getVehicleCount()];
+		for(int i = 0; i < garageVehicles.Length; i++){
+			GameObject newCar = GameManager.Instance.MeshOnlyFromVehiclePrefab(i);
+			newCar.transform.position = paikka.position;
+			if(i<offsets.Length)newCar.transform.position += Vector3.up*offsets[i];
+			newCar.transform.rotation = paikka.rotation;
+			newCar.transform.parent = paikka;
+			garageVehicles[i] = newCar;
+		}
 	}
 
 	// Use this for initialization
@@ -54,13 +62,13 @@ public class UpgradeChangeCar : MonoBehaviour { //test script for changing betwe
 	}
 
 	private void UpdateText(){
-		// Repaint runs before CurrentVehicle, so it paints the car selected before this change.
+		// Repaint runs once the newly selected car is shown, so that car gets its paint.
 		HideAll ();
-		Repaint ();
 		
 		UpgradeManager.Instance.CurrentVehicle (current);
 		myText.text = UpgradeManager.Instance.getCarName (current);
 		UnhideCurrent ();
+		Repaint ();
 	}
 
 	private void UnhideCurrent(){

@@ -3,14 +3,14 @@ using UnityEngine;
 public class VisibilityCheck : MonoBehaviour { //disable self in child objects when not visible
 
 	private void OnBecameVisible () {
-		gameObject.SetActive (true);
+		foreach (Transform child in transform) child.gameObject.SetActive (true);
 	}
 
 	/// <summary>
-	/// Deactivating the object stops its renderer, so OnBecameVisible may not fire again to bring
-	/// it back.
+	/// Only the children are deactivated: this object's own renderer stays on, so OnBecameVisible
+	/// fires again to bring them back.
 	/// </summary>
 	private void OnBecameInvisible () {
-		gameObject.SetActive (false);
+		foreach (Transform child in transform) child.gameObject.SetActive (false);
 	}
 }

@@ -54,6 +54,9 @@ public class WalkerCop : MonoBehaviour {
 		rb = GetComponent<Rigidbody>();
 		anim = GetComponent<Animation>();
 		navigator = GetComponent<NavMeshAgent>();
+		lastGoal = transform;
+		secondLastGoal = lastGoal;
+		possibleWaypoints = GameObject.FindGameObjectsWithTag ("Waypoint");
 
 		FindPlayer ();
 
@@ -268,11 +271,12 @@ public class WalkerCop : MonoBehaviour {
 		arrived = false;
 		secondLastGoal = lastGoal;
 		lastGoal = myGoal;
-		myGoal = FindClosestWaypoint().transform;
-		if(myGoal == null){
+		GameObject waypoint = FindClosestWaypoint();
+		if(waypoint == null){
 			print ("waypoint not found "+transform.name);
 			return;
 		}
+		myGoal = waypoint.transform;
 		navigator.SetDestination(myGoal.position);
 	}
 

@@ -12,6 +12,18 @@ public class GameplayTests {
 		PC car = Round();
 		CarControl drive = car.carCtrl;
 		WheelCollider front = drive.axleInfos[0].leftWheel, rear = drive.axleInfos[1].rightWheel;
+		// Both pad triggers held at the start spin the wheels: the front grip drops, and comes back once the car is away.
+		InputDevice pad = InputManager.ActiveDevice = new InputDevice("XBox");
+		pad.RightTrigger.SetValue(1f);
+		pad.LeftTrigger.SetValue(1f);
+		Host.Seconds(1.5f);
+		Assert.True(front.forwardFriction.stiffness < 0.45f);
+		pad.LeftTrigger.SetValue(0f);
+		Host.Seconds(1.5f);
+		Assert.Equal(1f, front.forwardFriction.stiffness);
+		pad.RightTrigger.SetValue(0f);
+
+		float z = car.transform.position.z;
 		Host.SetKey(KeyCode.W, true);
 		Host.SetKey(KeyCode.LeftShift, true);
 		Host.SetAxis("Horizontal", 1f);
@@ -21,7 +33,7 @@ public class GameplayTests {
 		Assert.InRange(front.steerAngle, 20f, 30f);
 		Assert.True(rear.motorTorque > front.motorTorque && front.motorTorque > 0f);
 		Assert.Equal(0f, GameManager.Instance.boostMeter, 3);
-		Assert.True(car.transform.position.z > 3f);
+		Assert.True(car.transform.position.z > z + 3f);
 
 		Host.SetKey(KeyCode.Space, true);
 		Host.Step(2);
@@ -30,14 +42,20 @@ public class GameplayTests {
 		Host.SetWheelSlip(rear, 0f, 0.8f);
 		Host.Step(3);
 		Assert.NotEmpty(Live("SkidMark"));
+		// The next mark is a pooled one, refilled in its own mesh.
+		GameObject mark = SkidPooler.current.GetPooledObject();
+		Mesh mesh = mark.GetComponent<MeshFilter>().mesh;
+		Host.Step();
+		Assert.True(mark.activeSelf);
+		Assert.Same(mesh, mark.GetComponent<MeshFilter>().mesh);
 
 		Host.SetKey(KeyCode.W, false);
 		Host.SetKey(KeyCode.S, true);
 		Host.Step(2);
 		Assert.Equal(1f, drive.brake);
 		Assert.Equal(0f, drive.accel);
-		InputManager.ActiveDevice = new InputDevice("XBox");
-		InputManager.ActiveDevice.RightTrigger.SetValue(0.7f);
+		Assert.Equal(0f, rear.motorTorque);
+		pad.RightTrigger.SetValue(0.7f);
 		Host.Step(2);
 		Assert.Equal(0.7f, drive.accel);
 
@@ -78,6 +96,14 @@ public class GameplayTests {
 		Host.Seconds(1f);
 		Assert.InRange(car.gunCtrl.magazine, 28, 29);
 		NoErrors();
+
+		// A car made without a crosshair still aims while the mouse is held.
+		car = Round(false);
+		Host.SetMousePosition(new Vector3(640f, 360f, 0f));
+		Host.SetMouseButton(0, true);
+		Host.Step(2);
+		Assert.Equal(1f, car.gunCtrl.aimX);
+		NoErrors();
 	}
 
 	[Fact]
@@ -90,10 +116,11 @@ public class GameplayTests {
 		CollectableValue[] loot = Live("Cash").Select(cash => cash.GetComponent<CollectableValue>()).ToArray();
 		Assert.Equal(4, loot.Length);
 
+		// The text pool holds three texts: the fourth pickup is counted without one.
 		foreach (CollectableValue cash in loot) Host.Collide(cash.GetComponent<Collider>(), body, Vector3.zero);
 		int sum = loot.Sum(cash => cash.value);
 		Assert.Equal(sum, GameManager.Instance.currentMoney);
-		Assert.Equal(loot.Select(cash => "$" + cash.value), Play.All<ShowText>().Select(text => text.myText.text));
+		Assert.Equal(loot.Take(3).Select(cash => "$" + cash.value), Play.All<ShowText>().Select(text => text.myText.text));
 		Assert.Equal(GameManager.GamePhase.Chase, GameManager.Instance.currentPhase);
 		Assert.Empty(Live("Cash"));
 
@@ -188,11 +215,11 @@ public class GameplayTests {
 
 	// --- the round: the game started, "peaks" chosen, the loading screen passed with Space ---
 
-	static PC Round() {
+	static PC Round(bool crosshair = true) {
 		Play.Fresh();
 		Play.Start("testdrive", prefab => {
 			GameManager manager = prefab.GetComponent<GameManager>();
-			manager.vehicles = new[] { Car() };
+			manager.vehicles = new[] { Car(crosshair) };
 			manager.explosion = new[] { Host.Prefab("Hit"), Host.Prefab("Hit"), Host.Prefab("Blast", blast => blast.AddComponent<Alert>()) };
 			manager.mediumFire = Host.Prefab("Fire");
 			manager.playerBullets = new[] { Host.Prefab("Bullet", bullet => bullet.AddComponent<ExplosionDamage>()) };
@@ -237,6 +264,7 @@ public class GameplayTests {
 		armor.deadReplacement.GetComponent<MoneyExplosion>().alertCops = false;
 		GUIPooler texts = new GameObject("GUIPooler").AddComponent<GUIPooler>();
 		texts.smallText = Host.Prefab("Text", text => text.AddComponent<ShowText>().myText = text.AddComponent<TextMesh>());
+		texts.pooledAmount = 3;
 		Breakable crate = Thing("Crate", new Vector3(-6f, 0.5f, -10f), Vector3.one).AddComponent<Breakable>();
 		crate.hitpoints = 1;
 		crate.explosive = Breakable.ExplosionType.fiery;
@@ -343,11 +371,11 @@ public class GameplayTests {
 		}), new Vector3(200f, 0f, 0f), Quaternion.identity).GetComponent<PathAgent1>().controlPath = Nodes(200f, 60f);
 	}
 
-	// The player's car, its wheels with skid markers, its crosshair and its money leak in a chase.
-	static GameObject Car() {
+	// The player's car, its wheels with skid markers, its crosshair (unless made without) and its money leak in a chase.
+	static GameObject Car(bool crosshair) {
 		return Play.PlayerCar("Sedan", Wheel, car => {
 			car.GetComponent<CarControl>().maxSteeringAngle = 25f;
-			car.GetComponent<PC>().crosshairPrefab = Host.Prefab("Crosshair");
+			if (crosshair) car.GetComponent<PC>().crosshairPrefab = Host.Prefab("Crosshair");
 			car.AddComponent<LoseMoney>().seteliPartikkeli = Host.Prefab("Banknotes", notes => notes.AddComponent<ParticleSystem>());
 		});
 	}

@@ -14,8 +14,8 @@ public class PropsTests {
 		GameObject splash = Host.Prefab("Splash"), van = Host.Prefab("Van"), limo = Host.Prefab("Limo");
 		BreakableBridge bridge = null;
 		BreakableBuilding building = null;
-		Collider spikes = null, water = null, killZone = null, border = null;
-		Hitpoints swimmer = null, doomed = null;
+		Collider spikes = null, water = null, killZone = null, border = null, cliff = null;
+		Hitpoints swimmer = null, doomed = null, rammed = null;
 		Pushable crate = null;
 		LinkedCollision pole = null;
 		ParkedCar parked = null;
@@ -33,6 +33,10 @@ public class PropsTests {
 			killZone = Zone("KillZone", new Vector3(60, 0, 0));
 			killZone.gameObject.AddComponent<triggerDestroy>();
 			doomed = Traffic(new Vector3(60, 0, 0));
+			cliff = Zone("Cliff", new Vector3(80, 0, 0), 17);
+			rammed = Traffic(new Vector3(80, 0, 0));
+			rammed.myMesh = rammed.gameObject.AddComponent<CurrentVisibility>();
+			rammed.gameObject.AddComponent<MeshRenderer>();
 			crate = Body("Crate", "Untagged", new Vector3(0, 0, 30)).AddComponent<Pushable>();
 			pole = Body("Pole", "Untagged", new Vector3(0, 0, 40)).AddComponent<LinkedCollision>();
 			pole.linkedRB = Child(pole, "Sign");
@@ -92,6 +96,12 @@ public class PropsTests {
 		Assert.False(swimmer.gameObject.activeSelf);
 		Assert.False(doomed.gameObject.activeSelf);
 		Assert.Equal(2, GameManager.Instance.destruction);
+
+		// Traffic bumped just before it goes over the cliff dies in the fall all the same.
+		Host.Collide(rammed.GetComponent<Collider>(), body, Vector3.forward * 25);
+		Host.Trigger(cliff, rammed.GetComponent<Collider>());
+		Host.Step();
+		Assert.False(rammed.gameObject.activeSelf);
 
 		// In the snow bank the car loses its grip, carries the snow dust and is pushed back toward where it came in.
 		car.transform.position = new Vector3(0, 0, 55);

@@ -24,6 +24,7 @@ public class SmallBehaviourTests {
 		Transform ctrl = null, cam = null, spinner = null, looker = null, axis = null;
 		CurrentVisibility wreck = null;
 		VisibilityCheck decor = null;
+		GameObject detail = null;
 		MyName home = null, shop = null;
 		Level(() => {
 			pop = Thing("Pop").AddComponent<AnimateScale>();
@@ -64,6 +65,8 @@ public class SmallBehaviourTests {
 			wreck.removeNotVisible = true;
 			wreck.removeAfter = 1f;
 			decor = Thing("Decor", 1).AddComponent<VisibilityCheck>();
+			detail = Thing("Detail");
+			detail.transform.parent = decor.transform;
 			home = Thing("Home").AddComponent<MyName>();
 			home.transform.position = new Vector3(500, 0, 0);
 			Thing("Maple Street").AddComponent<BoxCollider>().transform.position = new Vector3(510, 0, 0);
@@ -121,12 +124,20 @@ public class SmallBehaviourTests {
 		Assert.Equal(1.5f, pop.transform.localScale.x, 3);
 		Assert.InRange(pop.GetComponent<SpriteRenderer>().color.a, 0.4f, 0.6f);
 		Assert.False(wreck.gameObject.activeSelf);
-		Assert.False(decor.gameObject.activeSelf);
+		Assert.False(detail.activeSelf);
 
 		// The pop-up is put away after its lifespan, ready to pop again; the beacon goes dark when the round ends.
 		Host.Seconds(2);
 		Assert.False(pop.gameObject.activeSelf);
 		Assert.Equal(0.5f, pop.transform.localScale.x, 3);
+		// The decoration's details come back into sight with it; the pop-up, popped again, fades and goes again.
+		Host.SetVisible(decor.GetComponent<Renderer>(), true);
+		pop.gameObject.SetActive(true);
+		Host.Step();
+		Assert.True(detail.activeInHierarchy);
+		Assert.Equal(1f, pop.GetComponent<SpriteRenderer>().color.a);
+		Host.Seconds(5);
+		Assert.False(pop.gameObject.activeSelf);
 		GameManager.Instance.CarCrash();
 		Host.Step();
 		Assert.False(beacon.GetComponent<Renderer>().enabled);
