@@ -32,7 +32,7 @@ public class GameManager : MonoBehaviour {
     public float maxHitpoints = 7f;
     public bool gameRunning = false;
     public float playerSpeed = 1;
-    float restartDelay = 2.1f, gameOverTime;
+    float restartDelay = 2.1f, gameOverTime, gameOverAt;
     public bool restart, gameOver, gameStarted, win;
     public int moneyGoal = 500;
     public bool minMoneyCollected;
@@ -237,7 +237,7 @@ public class GameManager : MonoBehaviour {
             TimerDone();
         }
         if (gameOver) {
-            if (Time.time > gameOverTime + restartDelay) {
+            if (Time.time > gameOverAt + restartDelay) {
                 RestartEnabled();
             }
         }      
@@ -627,6 +627,7 @@ public class GameManager : MonoBehaviour {
         currentPhase = GamePhase.GameOver;
         Debug.Log("Game Over");
         gameRunning = false;
+        gameOverAt = Time.time;
         if (cops) {
             gameOverTime = Time.time - chaseStartTime;
         }
@@ -763,6 +764,7 @@ public class GameManager : MonoBehaviour {
             prevStashMoney = stashMoney;
             bestTime = data.bestTime;
             maps = data.maps;
+            Maps();
         }
     }
 

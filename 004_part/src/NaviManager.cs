@@ -85,10 +85,10 @@ public class NaviManager : MonoBehaviour {
 		if (GameManager.Instance != null)
 		{
 			GameManager.Instance.Abort();
+			// Sets the game speed to normal
+			Time.timeScale = GameManager.Instance.getRegularTimeScale();
 		}
 		
-		// Sets the game speed to normal
-		Time.timeScale = GameManager.Instance.getRegularTimeScale();
 		MySceneLoader.Reload();
 	}	
 	
@@ -97,10 +97,10 @@ public class NaviManager : MonoBehaviour {
 		if (GameManager.Instance != null)
 		{
 			GameManager.Instance.Abort();
+			// Sets the game speed to normal
+			Time.timeScale = GameManager.Instance.getRegularTimeScale();
 		}
 		
-		// Sets the game speed to normal
-		Time.timeScale = GameManager.Instance.getRegularTimeScale();
 		MySceneLoader.LoadLevel(levelname);
 	}
 	

@@ -551,10 +551,10 @@ class SteamStatsAndAchievements : MonoBehaviour
 			buf = "SUCCESS";
 
 		MyDebug.Log("Leaderboard found: " + pCallback.m_bLeaderboardFound + " / leaderboardID: " + pCallback.m_hSteamLeaderboard.m_SteamLeaderboard + " --" + buf);
-		// The handle is stored without checking m_bLeaderboardFound or failure, and s_initialized
-		// is set to true either way.
+		// Only a board that was found counts as initialized; otherwise the next upload asks for it
+		// again.
 		s_currentLeaderboard = pCallback.m_hSteamLeaderboard;
-		s_initialized = true;
+		s_initialized = !failure && pCallback.m_bLeaderboardFound != 0;
 		busy = false;
 	}
 	

@@ -180,6 +180,8 @@ public class Tutoriaali : MonoBehaviour {
 				currentSmallText = ohjeTekstitXBOX[currentPhase];
 			}else if(keyboard){
 				currentSmallText = ohjeTekstitKB[currentPhase];
+			}else{
+				currentSmallText = ohjeTekstit[currentPhase];
 			}
 		}
 

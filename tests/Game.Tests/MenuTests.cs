@@ -212,8 +212,8 @@ public class MenuTests {
 		Assert.Empty(Host.Errors);
 	}
 
-	// J16: each trigger the player's car enters shows the next phase's texts (for an XBox pad) and slows the game
-	// down until the delay has run out.
+	// J16: each trigger the player's car enters shows the next phase's texts (for an XBox pad, then for a pad it does
+	// not know) and slows the game down until the delay has run out.
 	[Fact]
 	public void TutorialTriggersShowNextPhaseAndPauseForTheDelay() {
 		Play.Fresh();
@@ -251,10 +251,13 @@ public class MenuTests {
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal("", tutorial.maintitle.text);
 
+		// A pad the tutorial does not know gets the general instructions.
+		InputManager.ActiveDevice = new InputDevice("Generic Gamepad");
+		Host.Seconds(1f);
 		Host.Trigger(second, car);
 		Host.Step(2);
 		Assert.Equal("MOVING AROUND: ADVANCED", tutorial.maintitle.text);
-		Assert.Equal("Use TURBO by pressing GREEN (A) \nand HANDBRAKE by pressing BLUE (X)", tutorial.subtitle.text);
+		Assert.Equal("Use TURBO by pressing [ACTION1] \nand HANDBRAKE by pressing [ACTION3]", tutorial.subtitle.text);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -78,7 +78,8 @@ public class RoundTests {
 		foreach (Vector3 side in new[] { Vector3.left, Vector3.right, Vector3.forward })
 			Thing("Cop", car.transform.position + side * 2.5f, Vector3.one, "Enemy");
 
-		Host.Seconds(10);
+		// The arrest, then the results title after the restart delay.
+		Host.Seconds(13);
 
 		Assert.True(GameManager.Instance.gameOver);
 		int stash = GameManager.Instance.getStashMoney();
@@ -97,7 +98,7 @@ public class RoundTests {
 		Reach(car, Place("Safezone"));
 		Assert.True(GameManager.Instance.playerOnSafezone);
 		Reach(car, Place("Home"));
-		Host.Seconds(3);
+		Host.Seconds(5);
 
 		Assert.True(GameManager.Instance.win);
 		Assert.Equal(cash, GameManager.Instance.getStashMoney());

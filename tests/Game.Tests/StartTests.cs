@@ -29,6 +29,8 @@ public class StartTests {
 	public void SaveIsReadBackByTheNextStart() {
 		string dir = Play.Fresh();
 		Play.Start();
+		// A save from before the "peaks" map was added: the next start adds the map.
+		GameManager.Instance.maps.Remove("peaks");
 		GameManager.Instance.GainMoney(750);
 		Assert.True(File.Exists(Path.Combine(dir, "playerInfo.dat")));
 
@@ -37,5 +39,6 @@ public class StartTests {
 		Play.Start();
 
 		Assert.Equal(750, GameManager.Instance.getStashMoney());
+		Assert.Equal("Martins Valley", GameManager.Instance.getMapNickname("peaks"));
 	}
 }
