@@ -822,11 +822,13 @@ public class ButtonScriptCS : MonoBehaviour
 
         clicking = false;
 
+        // The button keeps focus after the click, so colours return to highlighted, not normal.
         if (!ignoreBg && myBg != null)
         {
-            // The button keeps focus after the click, so colours return to highlighted, not
-            // normal.
             myBg.material.color = bgColors[1]; // highlighted
+        }
+        if (myText != null)
+        {
             myText.color = fgColors[1];
         }
     }

@@ -106,6 +106,7 @@ public class CivilianPathCreator : MonoBehaviour
 				
 				floorPosition = hit.point;
 			} else continue;
+			if (alreadyCreated) continue;
 			
 			GameObject obj = (GameObject) Instantiate(markeri); // spawn marker
 			obj.transform.position = floorPosition; // set position with height adjustment to the floor

@@ -194,8 +194,8 @@ public class GunDebug : MonoBehaviour {
 	void RaycastShoot () {
 		
 		Vector3 direction = transform.forward;
-		// With the 0.1 default both bounds are equal, so every shot tilts up by exactly 0.1.
-		direction += Vector3.up * Random.Range (0.1f, unsharpUpDown);;
+		// Spread up or down by at most unsharpUpDown, as left and right below.
+		direction += Vector3.up * Random.Range (-unsharpUpDown, unsharpUpDown);;
 		direction += transform.right * Random.Range(-unsharpLeftRight,unsharpLeftRight);
 	
 		bulletEndPoint = transform.position + direction.normalized * shootDistance * 2.0f;
@@ -230,8 +230,7 @@ public class GunDebug : MonoBehaviour {
 		
 		Vector3 boxPos = transform.position + relativePos * fireRootDistance;
 	
-		// Corners of the cast box, drawn in green. They follow the gun's axes, but the cast itself
-		// uses Quaternion.identity, so the two match only when the gun is unrotated.
+		// Corners of the cast box, drawn in green. They follow the gun's axes, as the cast does.
 		Vector3 newBP1 = boxPos + transform.right * halfX + transform.up * halfY - transform.forward * halfZ;
 		Vector3 newBP2 = boxPos + transform.right * halfX - transform.up * halfY - transform.forward * halfZ;
 		Vector3 newBP3 = boxPos - transform.right * halfX - transform.up * halfY - transform.forward * halfZ;
@@ -261,7 +260,7 @@ public class GunDebug : MonoBehaviour {
 		
 		
 		// halfX/Y/Z are half extents: the defaults sweep a 1.6 × 6 × 0.2 box.
-		if(Physics.BoxCast(transform.position+relativePos * fireRootDistance, new Vector3(halfX,halfY,halfZ) ,direction ,out hit, Quaternion.identity, shootDistance)) { 
+		if(Physics.BoxCast(transform.position+relativePos * fireRootDistance, new Vector3(halfX,halfY,halfZ) ,direction ,out hit, transform.rotation, shootDistance)) { 
 			
 			
 			// Only the collider's root tag is tested, so a tagged child under an untagged root is

@@ -103,6 +103,7 @@ public class MoneyBag : MonoBehaviour
         foreach (GameObject robber in robbers)
         {
             robber.SetActive(false);
+            Destroy(robber);
         }
     }
 

@@ -70,8 +70,8 @@ public class PoliceArrest : MonoBehaviour
         }
 
         // The meter only rises when enemies were found on two checks in a row and player speed is
-        // under 20. A single brush or driving faster lowers it by one.
-        if (enemiesNearNow && enemiesNearLastTime && GameManager.Instance.playerMagnitude < 20.0f)
+        // under minSpeed. A single brush or driving faster lowers it by one.
+        if (enemiesNearNow && enemiesNearLastTime && GameManager.Instance.playerMagnitude < minSpeed)
         {
             GameManager.Instance.catchMeter ++;
 

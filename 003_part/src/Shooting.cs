@@ -56,7 +56,7 @@ public class Shooting : MonoBehaviour
 			return;
 
 		// No targeting while cruising
-		if(onShootingRange) {
+		if(onShootingRange && target) {
 
 			// Aim 
 			gunCtrl.aimX = 1;
@@ -75,7 +75,7 @@ public class Shooting : MonoBehaviour
 		if(target) {
 			Aim();
 		}
-		else
+		else if(GameObject.FindWithTag ("Player") != null)
 			target = GameObject.FindWithTag("Player").transform;
 	}
 
