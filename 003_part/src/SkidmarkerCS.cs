@@ -224,8 +224,6 @@ public class SkidmarkerCS : MonoBehaviour
         uvs[3] = Vector2.one;
         mesh.uv = uvs;
 
-		newSkid.GetComponent<MeshFilter>().mesh = mesh;
-
 		newSkid.SetActive (true);
 	}
 
