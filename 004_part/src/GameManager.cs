@@ -518,7 +518,7 @@ public class GameManager : MonoBehaviour {
 
         if (!gameOver && prevMoney<currentMoney ) {
             vika = "<color=#4BA32DFF>";
-            prevMoney = prevMoney + (currentMoney-prevMoney) / 6;
+            prevMoney = prevMoney + (int)Mathf.Ceil((currentMoney-prevMoney) / 6f);
         } else {
             prevMoney = currentMoney;
         }
@@ -758,8 +758,12 @@ public class GameManager : MonoBehaviour {
         if (File.Exists (Application.persistentDataPath + "/playerInfo.dat")) {
             BinaryFormatter bf = new BinaryFormatter ();
             FileStream file = File.Open (Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
-            PlayerData data = (PlayerData)bf.Deserialize (file);
-            file.Close ();
+            PlayerData data;
+            try {
+                data = (PlayerData)bf.Deserialize (file);
+            } finally {
+                file.Close ();
+            }
             stashMoney = data.stashMoney;
             prevStashMoney = stashMoney;
             bestTime = data.bestTime;
@@ -876,7 +880,7 @@ public class GameManager : MonoBehaviour {
         if(Mathf.Abs(prevStashMoney-stashMoney)>2) {
             if(prevStashMoney<stashMoney) {
                 vika = "<color=#00FF00FF>";
-                    prevStashMoney = (int)Mathf.Lerp(prevStashMoney, stashMoney, Time.deltaTime * 15f);
+                    prevStashMoney = (int)Mathf.Ceil(Mathf.Lerp(prevStashMoney, stashMoney, Time.deltaTime * 15f));
             }
             if(prevStashMoney>stashMoney) {
                 vika = "<color=#FF0000FF>";
@@ -999,7 +1003,7 @@ public class GameManager : MonoBehaviour {
             if(newGoal != null) {
                 newGoal.tag = "Untagged";
                 heistGoal.transform.position = newGoal.transform.position;
-                currentTarget = newGoal.GetComponent<MyName>().getMyName();
+                currentTarget = (newGoal.GetComponent<MyName>() != null) ? newGoal.GetComponent<MyName>().getMyName() : string.Empty;
                 if(newGoal.GetComponent<MyName>() != null && !isTutorial()) {
                     MyDebug.Log("Palautuspisteen osoite: "+currentTarget);
                     ChallengeManager.Instance.Shout("GET US TO\n" + shoutPrefix[UnityEngine.Random.Range(0,shoutPrefix.Length)] + " <color=#FFCC00FF>" + currentTarget.ToUpper() + "</color>"+shoutSuffix[UnityEngine.Random.Range(0,shoutSuffix.Length)]+"!");

@@ -165,7 +165,7 @@ class SteamStatsAndAchievements : MonoBehaviour
 
 		MyDebug.Log("LB: " + debugID + " / " + buf + " / Completed: " + pCallback.m_bSuccess + " / NewRank: " + pCallback.m_nGlobalRankNew + " / Score: " + pCallback.m_nScore + " / ScoreChanged: " + pCallback.m_bScoreChanged);
 		
-		if(!failure)
+		if(!failure && pCallback.m_bSuccess != 0)
 		{
 			// The time upload only counts once all three int boards are done, because
 			// UpdateScoreFloat is not reached while scoreUploaded is false and busy is set by the
@@ -339,9 +339,8 @@ class SteamStatsAndAchievements : MonoBehaviour
 			SteamUserStats.SetStat("NumRobbery", m_nTotalRobbery);
 			SteamUserStats.SetStat("NumDistance", m_nTotalDistance);
 				
-			// If no games have been played, m_nTotalGames is 0; float division then gives NaN or
-			// infinity. Example: 300 s over 4 games gives 75.
-			m_flAverageLifespan = (float)(m_flTotalSecondsSurvived/(float)m_nTotalGames);
+			// With no games played yet the average is 0. Example: 300 s over 4 games gives 75.
+			m_flAverageLifespan = (m_nTotalGames > 0) ? (float)(m_flTotalSecondsSurvived/(float)m_nTotalGames) : 0f;
 			SteamUserStats.SetStat("AverageLifespan", m_flAverageLifespan);
 			SteamUserStats.SetStat("MaxMoney", m_nMaxMoney);
 			SteamUserStats.SetStat("MaxRatio", m_nMaxRatio);

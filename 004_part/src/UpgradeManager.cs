@@ -257,8 +257,11 @@ public class UpgradeManager : MonoBehaviour {
 		if (File.Exists (Application.persistentDataPath + "/upgradeInfo.dat")) {
 			BinaryFormatter bf = new BinaryFormatter ();
 			FileStream file = File.Open (Application.persistentDataPath + "/upgradeInfo.dat", FileMode.Open);
-			data = (UpgradeData)bf.Deserialize (file);
-			file.Close ();
+			try {
+				data = (UpgradeData)bf.Deserialize (file);
+			} finally {
+				file.Close ();
+			}
 		}
 	}
 
