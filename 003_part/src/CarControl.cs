@@ -512,8 +512,9 @@ public class CarControl : MonoBehaviour
             airTime = 0f;
         }
 
-        // groundedWheels is accumulated over axles inside this loop, so the checks below see a
-        // running count: after the first axle at most 2, after the second the full count.
+        // groundedWheels is accumulated over axles inside this loop, so the landing check below
+        // sees a running count: after the first axle at most 2, after the second the full count.
+        // The grounded timer after the loop sees the full count, once a step.
         foreach (AxleInfo axleInfo in axleInfos)
         {
 
@@ -576,28 +577,6 @@ public class CarControl : MonoBehaviour
             }
 
 
-            // groundedTime is a 0–0.2 s hysteresis: the car counts as grounded only after 0.2 s of
-            // contact and loses it only after the whole buffer drains, which stops flicker on
-            // bumps.
-            if (groundedTime >= 0.2f)
-            {
-                grounded = true;
-            }
-            else if (groundedTime <= 0f)
-            {
-                grounded = false;
-            }
-            if (groundedWheels > 1)
-            {
-                groundedTime += Time.deltaTime;
-            }
-            else
-            {
-                groundedTime -= Time.deltaTime;
-            }
-
-            groundedTime = Mathf.Clamp(groundedTime, 0f, 0.2f);
-
             if (axleInfo.steering)
             {
                 axleInfo.leftWheel.steerAngle = steering;
@@ -631,6 +610,28 @@ public class CarControl : MonoBehaviour
                 ApplyLocalPositionToVisuals(axleInfo.rightWheel);
             }
         }
+
+        // groundedTime is a 0–0.2 s hysteresis: the car counts as grounded only after 0.2 s of
+        // contact and loses it only after the whole buffer drains, which stops flicker on
+        // bumps.
+        if (groundedTime >= 0.2f)
+        {
+            grounded = true;
+        }
+        else if (groundedTime <= 0f)
+        {
+            grounded = false;
+        }
+        if (groundedWheels > 1)
+        {
+            groundedTime += Time.deltaTime;
+        }
+        else
+        {
+            groundedTime -= Time.deltaTime;
+        }
+
+        groundedTime = Mathf.Clamp(groundedTime, 0f, 0.2f);
 
         // On steep ground the car gets no steering or move control and slides under physics alone.
         if (highslope)

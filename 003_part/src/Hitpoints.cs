@@ -70,6 +70,7 @@ public class Hitpoints : MonoBehaviour
     public void OnEnable()
     {
         smokeRate = 0f;
+        fireRate = 0f;
         if (smoke != null)
         {
             smoke.SetEmissionRate(smokeRate);
@@ -85,6 +86,7 @@ public class Hitpoints : MonoBehaviour
         if (hp <= 0)
         {
             hp = initHp;
+            healthPercent = (float)hp / initHp;
         }
     }
 

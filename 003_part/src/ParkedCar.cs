@@ -20,20 +20,20 @@ public class ParkedCar : MonoBehaviour {
 		{
 			// common
 			i = Random.Range(0, common.Length);
-			if (common[i] != null) Instantiate(common[i], transform.position, transform.rotation);
+			if (i < common.Length && common[i] != null) Instantiate(common[i], transform.position, transform.rotation);
 	
 		} 
 		else if (rarity == 1)
 		{
 			// uncommon
 			i = Random.Range(0, uncommon.Length);
-			if (uncommon[i] != null) Instantiate(uncommon[i], transform.position, transform.rotation);
+			if (i < uncommon.Length && uncommon[i] != null) Instantiate(uncommon[i], transform.position, transform.rotation);
 		}
 		else
 		{
 			// rare
 			i = Random.Range(0, rare.Length);
-			if (rare[i] != null) Instantiate(rare[i], transform.position, transform.rotation);
+			if (i < rare.Length && rare[i] != null) Instantiate(rare[i], transform.position, transform.rotation);
 		}
 
 

@@ -347,6 +347,9 @@ public class PathAgent1 : MonoBehaviour
 	/// </summary>
 	void Reset()
 	{
+		// A component just added in the editor has nothing to reset yet.
+		if (!hp || !carCtrl) return;
+
 		firstTimeSeen = false;
 		unseenTime = 0f;
 
@@ -399,6 +402,7 @@ public class PathAgent1 : MonoBehaviour
 	public void Unground ()
 	{
 		speed = 0;
+		crashed = true;
 		carCtrl.Unground();
 
 		// Hands the car to physics, so it falls and tumbles freely.
