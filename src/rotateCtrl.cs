@@ -1,5 +1,7 @@
-[global::System.Serializable]
-public partial class rotateCtrl : global::UnityEngine.MonoBehaviour {
+using UnityEngine;
+
+[System.Serializable]
+public class rotateCtrl : MonoBehaviour {
 	public float speed;
 
 	public rotateCtrl() {
@@ -10,7 +12,7 @@ public partial class rotateCtrl : global::UnityEngine.MonoBehaviour {
 	{
 		// Angle per frame is axis (-1..1) times deltaTime times speed, so speed 10 gives 10
 		// degrees per second.
-		this.transform.Rotate(global::UnityEngine.Vector3.up * global::UnityEngine.Input.GetAxis("Horizontal") * global::UnityEngine.Time.deltaTime * speed);
+		this.transform.Rotate(Vector3.up * Input.GetAxis("Horizontal") * Time.deltaTime * speed);
 	}
 	
 	public virtual void Main() {}
