@@ -10,6 +10,6 @@ public class missionBegin : MonoBehaviour
 	/// </summary>
 	public virtual void Awake()
 	{
-		((Renderer) (GetComponent(typeof(Renderer)))).enabled = false;
+		GetComponent<Renderer>().enabled = false;
 	}
 }

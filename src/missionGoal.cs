@@ -21,7 +21,7 @@ public class missionGoal : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		if (((Component)other.GetComponent<Collider>().transform.root).gameObject.tag == "Player")
+		if (other.transform.root.gameObject.tag == "Player")
 			Debug.Log("Player reached goal.");
 	}
 }

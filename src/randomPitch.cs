@@ -20,7 +20,7 @@ public class randomPitch : MonoBehaviour
 	public virtual void Awake()
 	{
 		if (!myAudio)
-			myAudio = ((AudioSource) (GetComponent(typeof(AudioSource))));
+			myAudio = GetComponent<AudioSource>();
 		if (myAudio)
 			myAudio.pitch = UnityEngine.Random.Range(min, max);
 	}

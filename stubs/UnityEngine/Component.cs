@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: the parts of a GameObject and the script base.
-using System;
 using System.Collections;
 
 namespace UnityEngine {
@@ -18,7 +17,6 @@ namespace UnityEngine {
 		internal virtual bool IsEnabled { get { return true; } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
