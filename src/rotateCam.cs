@@ -22,8 +22,8 @@ public class rotateCam : MonoBehaviour
 	public virtual void LateUpdate()
 	{
 		if (Input.GetKey("u"))
-			transform.Rotate((UnityEngine.Vector3.up * Time.deltaTime * speed), Space.World);
+			transform.Rotate((Vector3.up * Time.deltaTime * speed), Space.World);
 		else if (Input.GetKey("i"))
-			transform.Rotate((-UnityEngine.Vector3.up * Time.deltaTime * speed), Space.World);
+			transform.Rotate((-Vector3.up * Time.deltaTime * speed), Space.World);
 	}
 }

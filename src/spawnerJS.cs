@@ -32,8 +32,8 @@ public class spawnerJS : MonoBehaviour
 		Debug.Log("Spawning cop no:" + mones);
 		FindClosestPoint();
 		// The new enemy faces the player at the moment it spawns.
-		UnityEngine.Vector3 v = player.position - spawnpoint[closestSpawnpoint].position;
-		Instantiate(enemy, spawnpoint[closestSpawnpoint].position, UnityEngine.Quaternion.LookRotation(v, transform.up));
+		Vector3 v = player.position - spawnpoint[closestSpawnpoint].position;
+		Instantiate(enemy, spawnpoint[closestSpawnpoint].position, Quaternion.LookRotation(v, transform.up));
 	}
 
 	public virtual void FindClosestPoint()
