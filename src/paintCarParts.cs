@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 
 [System.Serializable]
 public class paintCarParts : MonoBehaviour

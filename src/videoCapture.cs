@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 using System.IO;
 
 [System.Serializable]
