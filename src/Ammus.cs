@@ -23,7 +23,7 @@ linu.SetPosition(0,alkupiste);
 linu.SetPosition(1,loppupiste);
 Alert(alkupiste);
 Alert(loppupiste);
-GameObject SuhiCloud=(GameObject)Instantiate(GameManager.Instance.getWoodDebris(0),loppupiste,Quaternion.identity);
+GameObject SuhiCloud=Instantiate(GameManager.Instance.getWoodDebris(0),loppupiste,Quaternion.identity);
 }
 
 public Ammus(int num,string nim,float kes,bool kay,Color var,bool autom,bool kerta){

@@ -158,7 +158,7 @@ public class Breakable : MonoBehaviour
 		// Zero-damage bumps still flash but never light a fire.
 		if (damage > 0 && lightFire)
 		{
-			GameObject GO = (GameObject)Object.Instantiate(GameManager.Instance.mediumFire, transform.position, Quaternion.identity);
+			GameObject GO = Object.Instantiate(GameManager.Instance.mediumFire, transform.position, Quaternion.identity);
 			GO.transform.parent = this.transform;
 		}
 		hitpoints -= damage;
