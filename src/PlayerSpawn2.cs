@@ -67,7 +67,7 @@ public class PlayerSpawn2 : MonoBehaviour
 			}
 
 			// spawn player vehicle
-			pc = (GameObject)Instantiate(GameManager.Instance.vehicles[myCar], spawnPos + Vector3.up * heightOffset, respawnSpots[i].transform.rotation);
+			pc = Instantiate(GameManager.Instance.vehicles[myCar], spawnPos + Vector3.up * heightOffset, respawnSpots[i].transform.rotation);
 	
 			// add vehicle to gameManager to track
 			GameManager.Instance.CachePlayer(pc);

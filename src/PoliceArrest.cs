@@ -15,7 +15,7 @@ public class PoliceArrest : MonoBehaviour
     public float frequency = 1.0f;
    
 	void Start () {
-        arrestPrefab = (GameObject)Instantiate(arrestSymbol, transform.position, Quaternion.identity);
+        arrestPrefab = Instantiate(arrestSymbol, transform.position, Quaternion.identity);
         arrestPrefab.transform.parent = transform;
         arrestPrefab.SetActive(false);
 

@@ -31,7 +31,7 @@ public class Poser : MonoBehaviour {
 
         Destroy(rb);
 
-        GameObject rag = (GameObject)Instantiate(ragdoll);
+        GameObject rag = Instantiate(ragdoll);
         // Only the root position and rotation are always copied. Ragdoll bones take the pose of
         // source children with the same name, and unmatched bones keep their prefab pose.
         CopyTransformsRecurse(transform, rag);

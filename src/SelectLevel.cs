@@ -17,7 +17,7 @@ public class SelectLevel : MonoBehaviour {
 
         for (int j = 0; j < levelGos.Length; j++) {
             // Each prefab is spawned once at the origin and kept hidden until selected.
-            GameObject g = Instantiate(levelGos[j], Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject g = Instantiate(levelGos[j], Vector3.zero, Quaternion.identity);
             g.SetActive(false);
             levelSets.Add(g);
         }

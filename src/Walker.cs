@@ -185,7 +185,7 @@ public class Walker : MonoBehaviour
 		bump = true;
 		Destroy(rb);
 
-		GameObject new_ragdoll = (GameObject) Instantiate(ragdoll);
+		GameObject new_ragdoll = Instantiate(ragdoll);
 
 		// Give texture from Driver JPG
 		Renderer[] rdComp = new_ragdoll.gameObject.GetComponentsInChildren<Renderer>();

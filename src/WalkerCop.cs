@@ -200,7 +200,7 @@ public class WalkerCop : MonoBehaviour {
 
 		Destroy(rb);
 
-		GameObject createdDoll = Instantiate(ragdoll) as GameObject;
+		GameObject createdDoll = Instantiate(ragdoll);
 
 		// Matching bones by child name copies the pose. Ragdoll bones with no match keep the
 		// prefab pose.
