@@ -1142,14 +1142,14 @@ public class GameManager : MonoBehaviour {
 
     //returns true if any of the previous positions is closer than radius to the new one.
     public bool tooClose(Vector3 positio, Vector3[] muutPositiot, int radius) {
-        bool rarely = false;
+        bool anyClose = false;
         for (int i = 0; i < muutPositiot.Length; i++) {
             float distX = (muutPositiot[i] - positio).magnitude;
             if (distX < radius) {
-                rarely = true;
+                anyClose = true;
             }
         }
-        return rarely;
+        return anyClose;
     }
 
     public void TrackPlayer(Vector3 currentPos) {
