@@ -527,7 +527,7 @@ public class GameManager : MonoBehaviour {
     }
     public int getRatio() {
         if(chaseTime > 0) {
-            float tT = (float)(currentMoney*moneyMultiplier);
+            float tT = currentMoney*moneyMultiplier;
             float tL = getTotalLoss();
             float tC = chaseTime;
             CPM = (int)System.Math.Round( (((tT+tL)/tC)), 2);

@@ -340,7 +340,7 @@ class SteamStatsAndAchievements : MonoBehaviour
 			SteamUserStats.SetStat("NumDistance", m_nTotalDistance);
 				
 			// With no games played yet the average is 0. Example: 300 s over 4 games gives 75.
-			m_flAverageLifespan = (m_nTotalGames > 0) ? (float)(m_flTotalSecondsSurvived/(float)m_nTotalGames) : 0f;
+			m_flAverageLifespan = (m_nTotalGames > 0) ? m_flTotalSecondsSurvived/m_nTotalGames : 0f;
 			SteamUserStats.SetStat("AverageLifespan", m_flAverageLifespan);
 			SteamUserStats.SetStat("MaxMoney", m_nMaxMoney);
 			SteamUserStats.SetStat("MaxRatio", m_nMaxRatio);
