@@ -545,7 +545,7 @@ public class CarControl : MonoBehaviour
                 // steep slopes where a bounce would throw the car off.
                 if (isPlayer && tmpAirTime > 0.48f && !highslope)
                 {
-                    float tmpBouncePow = (float)bouncePow * tmpAirTime;
+                    float tmpBouncePow = bouncePow * tmpAirTime;
 
                     if (SoundManager.Instance != null)
                     {

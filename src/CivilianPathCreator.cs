@@ -63,7 +63,7 @@ public class CivilianPathCreator : MonoBehaviour
 				spawned ++;
 
 				// The car is spawned 5 units above its waypoint.
-				GameObject civ = Instantiate (vehicle, waypointList[i].transform.position + Vector3.up * 5f, waypointList[i].transform.rotation) as GameObject;
+				GameObject civ = Instantiate (vehicle, waypointList[i].transform.position + Vector3.up * 5f, waypointList[i].transform.rotation);
 				civ.name = "civilian_" + (spawned);
 			}
 		}
@@ -80,7 +80,7 @@ public class CivilianPathCreator : MonoBehaviour
 		{
 			
 			// percentage = i / markerCount, e.g. 5 / 20 = 0.25; % 1 keeps it below 1.
-			float percentage = ((1f / (float) markerCount) * (float) i) % 1f;
+			float percentage = ((1f / markerCount) * i) % 1f;
 			
 			Vector3 positionOnPath = iTween.PointOnPath(controlPath, percentage);
 			
@@ -108,7 +108,7 @@ public class CivilianPathCreator : MonoBehaviour
 			} else continue;
 			if (alreadyCreated) continue;
 			
-			GameObject obj = (GameObject) Instantiate(markeri); // spawn marker
+			GameObject obj = Instantiate(markeri); // spawn marker
 			obj.transform.position = floorPosition; // set position with height adjustment to the floor
 			
 			// The marker faces a point 0.002 further along the path, which gives the local road

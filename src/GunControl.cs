@@ -85,7 +85,7 @@ public class GunControl : MonoBehaviour {
 
 		if (shootVisualAid != null) {
 
-			shootVisualAid = (GameObject)Instantiate(shootVisualAid);
+			shootVisualAid = Instantiate(shootVisualAid);
 			shootVisualAid.transform.position  = transform.position;
 			shootVisualAid.transform.rotation  = transform.rotation;
 			shootVisualAid.transform.parent = transform;
@@ -330,15 +330,15 @@ public class GunControl : MonoBehaviour {
 
 				if (isPlayer) {
 
-					bullet =(GameObject)Instantiate(GameManager.Instance.getPlayerBullet(), bulletEndPoint , Quaternion.identity);
+					bullet =Instantiate(GameManager.Instance.getPlayerBullet(), bulletEndPoint , Quaternion.identity);
 
 				} else if (helicopter) {
 
-					bullet =(GameObject)Instantiate(GameManager.Instance.getHelicopterBullet(), bulletEndPoint , Quaternion.identity);
+					bullet =Instantiate(GameManager.Instance.getHelicopterBullet(), bulletEndPoint , Quaternion.identity);
 
 				} else {
 
-					bullet =(GameObject)Instantiate(GameManager.Instance.getEnemyBullet(), bulletEndPoint , Quaternion.identity);
+					bullet =Instantiate(GameManager.Instance.getEnemyBullet(), bulletEndPoint , Quaternion.identity);
 
 				}
 
