@@ -364,16 +364,16 @@ public class Follower : MonoBehaviour {
 		
 		dist = Vector3.Distance(target.position, myCamera.position);
 		
-		float LeftTrigger = inputDevice.LeftBumper.Value;
-		float RightTrigger = inputDevice.RightBumper.Value;
+		float leftBumper = inputDevice.LeftBumper.Value;
+		float rightBumper = inputDevice.RightBumper.Value;
 		
 		// Left bumper zooms out up to max; right zooms in to min, with a 1-unit band to stop
 		// jitter.
-		if (LeftTrigger > 0.1f)
+		if (leftBumper > 0.1f)
 		{
 			if (dist < maxCameraDistance)
 			{
-				myCamera.Translate(-Vector3.forward * Time.deltaTime * cameraDistSpeed * LeftTrigger * 2.5f);
+				myCamera.Translate(-Vector3.forward * Time.deltaTime * cameraDistSpeed * leftBumper * 2.5f);
 			}
 			else if (dist > maxCameraDistance  )
 			{
@@ -381,12 +381,12 @@ public class Follower : MonoBehaviour {
 			}
 			
 		}
-		else if (RightTrigger > 0.1f)
+		else if (rightBumper > 0.1f)
 		{
 			
 			if (dist > minCameraDistance  + 1)
 			{
-				myCamera.Translate(Vector3.forward * Time.deltaTime * cameraDistSpeed * RightTrigger * 2.5f);
+				myCamera.Translate(Vector3.forward * Time.deltaTime * cameraDistSpeed * rightBumper * 2.5f);
 			}
 			else if (dist < minCameraDistance - 1)
 			{
