@@ -434,7 +434,7 @@ public class Hitpoints : MonoBehaviour
 
         if (bumpExplosion)
         {
-            GameObject clone = (GameObject)Instantiate(bumpExplosion, bumpPos, Quaternion.identity);
+            GameObject clone = Instantiate(bumpExplosion, bumpPos, Quaternion.identity);
             clone.name = "raha";
         }
 

@@ -9,7 +9,7 @@ public class LoseMoney : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		if(seteliPartikkeli){
-			setelit = Instantiate(seteliPartikkeli, transform.position+Vector3.up, Quaternion.identity) as GameObject;
+			setelit = Instantiate(seteliPartikkeli, transform.position+Vector3.up, Quaternion.identity);
 			setelit.transform.parent = transform;
 			particles = setelit.GetComponent<ParticleSystem>();
 		}

@@ -69,7 +69,7 @@ public class PC : MonoBehaviour
 
 		// Crosshair
 		if(crosshairPrefab != null) {
-			crosshair = (GameObject )Instantiate(crosshairPrefab, Vector3.up * 999, Quaternion.identity);
+			crosshair = Instantiate(crosshairPrefab, Vector3.up * 999, Quaternion.identity);
 			crosshair.name = "crosshair_player_mouse";
 		}
 		gameObject.name = "PELAAJA";

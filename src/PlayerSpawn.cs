@@ -27,7 +27,7 @@ public class PlayerSpawn : MonoBehaviour
 
 		// The upgrade index must be a valid index into playerVehicles; a count mismatch above is
 		// only logged.
-		GameObject pc = (GameObject) Instantiate(playerVehicles[UpgradeManager.Instance.getCurrentVehicleIndex()], transform.position, transform.rotation);
+		GameObject pc = Instantiate(playerVehicles[UpgradeManager.Instance.getCurrentVehicleIndex()], transform.position, transform.rotation);
 		GameManager.Instance.CachePlayer(pc);
 
 		pc.AddComponent<AudioListener>();
