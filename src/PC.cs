@@ -99,8 +99,8 @@ public class PC : MonoBehaviour
 	{
 		// Boost
 		carCtrl.boostPower = 15 + (UpgradeManager.Instance.getCVSpeed() * 2);
-		carCtrl.maxBoostTime = 0.5f + ((float)UpgradeManager.Instance.getCVSpeed() * .25f);
-		carCtrl.boostRecoverSpeed = (float)UpgradeManager.Instance.getCVSpeed() * 0.075f;
+		carCtrl.maxBoostTime = 0.5f + (UpgradeManager.Instance.getCVSpeed() * .25f);
+		carCtrl.boostRecoverSpeed = UpgradeManager.Instance.getCVSpeed() * 0.075f;
 		GameManager.Instance.boostMeterMax = carCtrl.maxBoostTime;
 
 		// Armor
@@ -279,7 +279,7 @@ public class PC : MonoBehaviour
 				if(carCtrl.velMag > 2) return;
 				carCtrl.Unground();
 				carCtrl.rb.AddForce(transform.up * nudge, ForceMode.Impulse);
-				carCtrl.rb.AddTorque(transform.up * (float)Random.Range(-1550,1550), ForceMode.Impulse);
+				carCtrl.rb.AddTorque(transform.up * Random.Range(-1550,1550), ForceMode.Impulse);
 
 			}
 
@@ -359,7 +359,7 @@ public class PC : MonoBehaviour
 			if(carCtrl.velMag > 2) return;
 			carCtrl.Unground();
 			carCtrl.rb.AddForce(transform.up * nudge, ForceMode.Impulse);
-			carCtrl.rb.AddTorque(transform.up * (float)Random.Range(-1500,1500), ForceMode.Impulse);
+			carCtrl.rb.AddTorque(transform.up * Random.Range(-1500,1500), ForceMode.Impulse);
 		}
 
 		// Also group targeting under existing shooting.cs
