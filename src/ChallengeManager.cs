@@ -89,7 +89,7 @@ public class ChallengeManager : MonoBehaviour {
 		// 1.0.
 		zIndex += 0.1f;
 		if(ilmoitus) { 
-			GameObject currIlmoitus = (GameObject)Instantiate (ilmoitus, ilmoitusPositio + Vector3.forward*zIndex, Quaternion.identity);
+			GameObject currIlmoitus = Instantiate (ilmoitus, ilmoitusPositio + Vector3.forward*zIndex, Quaternion.identity);
 			// The prefab needs a Kirjoita receiver; the name is wrapped in quotes.
 			currIlmoitus.SendMessage ("Kirjoita", "\""+achievementName+"\"");
 			// Lives as long as the wait below, so it vanishes when the next notice may start.
@@ -107,7 +107,7 @@ public class ChallengeManager : MonoBehaviour {
 		busy = true;
 		zIndex += 0.1f;
 		if(ilmoitusTyhja) { 
-			GameObject currIlmoitus = (GameObject)Instantiate (ilmoitusTyhja, ilmoitusTyhjaPositio + Vector3.forward*zIndex, Quaternion.identity);
+			GameObject currIlmoitus = Instantiate (ilmoitusTyhja, ilmoitusTyhjaPositio + Vector3.forward*zIndex, Quaternion.identity);
 			currIlmoitus.SendMessage ("Kirjoita", "\""+achievementName+"\"");
 			Destroy(currIlmoitus, 1.7f); // stayfor
 		}
@@ -123,7 +123,7 @@ public class ChallengeManager : MonoBehaviour {
 		zIndex += 0.1f;
 		if(ilmoitusTeksti) { 
 			// Placed two units below the empty notice's position.
-			GameObject currIlmoitus = (GameObject)Instantiate (ilmoitusTeksti, ilmoitusTyhjaPositio + Vector3.forward*zIndex - Vector3.up*2, Quaternion.identity);
+			GameObject currIlmoitus = Instantiate (ilmoitusTeksti, ilmoitusTyhjaPositio + Vector3.forward*zIndex - Vector3.up*2, Quaternion.identity);
 			currIlmoitus.SendMessage ("Kirjoita", achievementName);
 			Destroy(currIlmoitus, 2.3f); // stayfor
 		}
