@@ -179,7 +179,7 @@ public class ChallengeManager : MonoBehaviour {
 		}
 		
 		// Example: 7 of 10 done gives 70; 1 of 3 would give 33.
-		float percent = Mathf.Round(((float)completed/ (float)achievementNames.Count) *100);
+		float percent = Mathf.Round(((float)completed/ achievementNames.Count) *100);
 		string huonokirjoitus = "COMPLETED: " + completed + "/" + achievementNames.Count + " - " + percent + "%\n\n";
 		
 		foreach(string kirjoitus in achievementNames) {
@@ -196,7 +196,7 @@ public class ChallengeManager : MonoBehaviour {
 			if(achievements.Contains(kirjoitus)) completed++;
 		}
 		
-		float percent = Mathf.Round(((float)completed/ (float)achievementNames.Count) *100);
+		float percent = Mathf.Round(((float)completed/ achievementNames.Count) *100);
 		string huonokirjoitus = "COMPLETED: " + completed + "/" + achievementNames.Count + " - " + percent + "%\n\n";
 		
 		foreach(string kirjoitus in achievementNames) {

@@ -282,7 +282,7 @@ public class Map {
 		}
 
 		// Show up to 3 decimals
-		kilometrit = (float)mileage / 1000f;
+		kilometrit = mileage / 1000f;
 		kilometrit = Mathf.Round(kilometrit * 1000f)/1000f;
 
 		return kilometrit + " km";
