@@ -40,7 +40,7 @@ public class LerpOnSpacebarScript : MonoBehaviour {
     void Update()
     {
         inputDevice = InputManager.ActiveDevice;
-        accel = (float)inputDevice.RightTrigger;
+        accel = inputDevice.RightTrigger;
 
         // Only a change in the trigger value restarts a ramp. Each ramp starts from the current
         // speed, so speed never jumps.
